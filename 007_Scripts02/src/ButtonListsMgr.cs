@@ -1,0 +1,152 @@
+using System;
+using System.Silverlight;
+using System.Silverlight.Presentation;
+using System.DHTML;
+using GARRITRO;
+
+namespace Scripts02
+{
+    public class ButtonListsMgr : SLManager
+    {
+        public ButtonListsMgr(DOMElement host)
+            : base(host)
+        {
+        }
+
+        public override void OnSilverlightLoaded(SilverlightControl slControl, Object args)
+        {
+            ControlContent content = slControl.Content;
+
+            // The xaml templates are downloaded asynchronously from the server as a zip package.
+
+            Downloader requestor = (Downloader)slControl.CreateObject("downloader");
+            DownloaderEvent resources = DownloaderEvent.Completed;
+            // Everything in this handler depends on the downloaded templates, so no button or list
+            // exists until the package has arrived.
+            requestor.AddEventListener(resources, new Sys.EventHandler(delegate(Object d, Sys.EventArgs e)
+            {
+
+                string radioDownTemplate = requestor.GetResponseText("radioDown.xaml");
+                string radioUpTemplate = requestor.GetResponseText("radioUp.xaml");
+                string radioEnterTemplate = requestor.GetResponseText("radioEnter.xaml");
+                string radioLeaveTemplate = requestor.GetResponseText("radioLeave.xaml");
+
+                string checkDownTemplate = requestor.GetResponseText("checkDown.xaml");
+                string checkUpTemplate = requestor.GetResponseText("checkUp.xaml");
+                string checkEnterTemplate = requestor.GetResponseText("checkEnter.xaml");
+                string checkLeaveTemplate = requestor.GetResponseText("checkLeave.xaml");
+                    
+                // Set up a collection to contain buttons that exhibit mutually exclusive behavior
+                // such as radio buttons.
+                                
+                ArrayList radioButtons = new ArrayList();
+
+                // Looks up elements named radio0 through radio4; the count and the lowercase
+                // prefix must match the names in the page's xaml.
+                for (int i = 0; i < 5; i++)
+                {
+                    ToggleButton button1 = new ToggleButton();
+                    button1.Plugin = slControl;
+                    button1.Element = (UIElement)content.FindName("radio" + i.ToString());
+                    button1.MouseDownTemplate = radioDownTemplate;
+                    button1.MouseEnterTemplate = radioEnterTemplate;
+                    button1.MouseLeaveTemplate = radioLeaveTemplate;
+                    button1.MouseUpTemplate = radioUpTemplate;
+                    button1.Initialize();
+
+                    ArrayList.Add(radioButtons, button1);
+                }
+
+                // Set up the handler for when the selection event is triggered
+                Sys.EventHandler selectionRadioChanged = new Sys.EventHandler(OnRadioSelectionChanged);  
+
+                // Set up the radio button list
+                ToggleButtonList radioButtonList = new ToggleButtonList();
+                // With RadioButtonBehavior, the list keeps at most one of its buttons chosen at a
+                // time.
+                radioButtonList.Behavior = ToggleButtonListBehavior.RadioButtonBehavior;
+                radioButtonList.Plugin = slControl;
+                radioButtonList.Items = radioButtons;
+                // The handler is attached before Initialize so that any selection change raised
+                // during initialization also reaches it.
+                radioButtonList.selectionChanged += selectionRadioChanged;
+                radioButtonList.Initialize();
+
+
+                // Set up a collection to contain buttons that exhibit multiple selection behavior
+                // such as checkboxes.
+
+                ArrayList checkButtons = new ArrayList();
+
+                // Looks up elements named Check0 through Check4; unlike the radio group, this
+                // prefix is capitalized, and FindName matches the exact name.
+                for (int i = 0; i < 5; i++)
+                {
+                    ToggleButton button1 = new ToggleButton();
+                    button1.Plugin = slControl;
+                    button1.Element = (UIElement)content.FindName("Check" + i.ToString());
+                    button1.MouseDownTemplate = checkDownTemplate;
+                    button1.MouseEnterTemplate = checkEnterTemplate;
+                    button1.MouseLeaveTemplate = checkLeaveTemplate;
+                    button1.MouseUpTemplate = checkUpTemplate;
+                    button1.Initialize();
+
+                    ArrayList.Add(checkButtons, button1);
+                }
+
+                // Set up the handler for when the selection event is triggered
+                Sys.EventHandler selectionCheckChanged = new Sys.EventHandler(OnCheckSelectionChanged);
+                
+                // Set up the check button list
+                ToggleButtonList checkButtonList = new ToggleButtonList();
+                // With CheckButtonBehavior, any number of the five buttons can be chosen together.
+                checkButtonList.Behavior = ToggleButtonListBehavior.CheckButtonBehavior;
+                checkButtonList.Plugin = slControl;
+                checkButtonList.Items = checkButtons;
+                checkButtonList.selectionChanged += selectionCheckChanged;
+                checkButtonList.Initialize();
+
+            }));
+            // The Completed listener is attached before Open and Send so the completion of the
+            // download cannot be missed; every button setup below runs only inside that listener.
+            requestor.Open("GET", "Templates.zip");
+            requestor.Send();
+        }
+
+
+        private void OnRadioSelectionChanged(Object sender, Sys.EventArgs args)
+        {
+            TextBlock txtBlock = (TextBlock)Plugin.Content.FindName("txtSelectedRadio");
+            // The sender is the list that raised the event, so one helper can serve both groups.
+            ToggleButtonList buttonList = (ToggleButtonList)sender;
+            FillSelectionTxtBlock(txtBlock, buttonList);
+        }
+
+        private void OnCheckSelectionChanged(Object sender, Sys.EventArgs args)
+        {
+            TextBlock txtBlock = (TextBlock)Plugin.Content.FindName("txtSelectedCheck");
+            ToggleButtonList buttonList = (ToggleButtonList)sender;
+            FillSelectionTxtBlock(txtBlock, buttonList);
+        }
+
+        /// <summary>
+        /// Builds a comma-separated line from the chosen element names, for example "Selection:
+        /// radio1, radio3"; with nothing chosen the text is just "Selection: ".
+        /// </summary>
+        private static void FillSelectionTxtBlock(TextBlock txtBlock, ToggleButtonList list)
+        {
+            string s = "Selection: ";
+            for (int i = 0; i < list.SelectedItems.Length; i++)
+            {
+                // The separator goes before every name except the first, so the line never ends
+                // with a comma.
+                if (i > 0)
+                {
+                    s += ", ";
+                }
+                s += list.SelectedItems[i].ElementName;
+            }
+            txtBlock.Text = s;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Sys;
+
+namespace GARRITRO
+{
+/// <summary>
+/// Something that drives a ScrollContainer and is told which one it serves.
+/// </summary>
+public interface IScroller
+{
+    ScrollContainer ScrollContainer
+    {
+        get;
+        set;
+    }
+
+}
+}
