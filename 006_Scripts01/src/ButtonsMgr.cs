@@ -24,10 +24,10 @@ namespace Scripts01
                 Plugin = base.Plugin,
                 Element = (UIElement)base.Plugin.Content.FindName("buttonOk"),
             };
-            b0.click += delegate(object e, Sys.EventArgs f)
+            b0.add_click(delegate(object e, Sys.EventArgs f)
             {
                 System.Script.Alert("Ok");
-            };
+            });
             // Handlers are attached before Initialize, so a click arriving as soon as the button
             // is set up already reaches the alert.
             b0.Initialize();
@@ -37,10 +37,10 @@ namespace Scripts01
                 Plugin = base.Plugin,
                 Element = (UIElement)base.Plugin.Content.FindName("buttonCancel"),
             };
-            b1.click += delegate(object e, Sys.EventArgs f)
+            b1.add_click(delegate(object e, Sys.EventArgs f)
             {
                 System.Script.Alert("Cancel");
-            };
+            });
             b1.Initialize();
         }
     }

@@ -62,14 +62,14 @@ namespace Scripts02
 
                 // Set up the radio button list
                 ToggleButtonList radioButtonList = new ToggleButtonList();
-                // With RadioButtonBehavior, the list keeps at most one of its buttons chosen at a
+                // With RadioButtonList, the list keeps at most one of its buttons chosen at a
                 // time.
-                radioButtonList.Behavior = ToggleButtonListBehavior.RadioButtonBehavior;
+                radioButtonList.Behavior = ToggleButtonListBehavior.RadioButtonList;
                 radioButtonList.Plugin = slControl;
                 radioButtonList.Items = radioButtons;
                 // The handler is attached before Initialize so that any selection change raised
                 // during initialization also reaches it.
-                radioButtonList.selectionChanged += selectionRadioChanged;
+                radioButtonList.add_selectionChanged(selectionRadioChanged);
                 radioButtonList.Initialize();
 
 
@@ -99,11 +99,11 @@ namespace Scripts02
                 
                 // Set up the check button list
                 ToggleButtonList checkButtonList = new ToggleButtonList();
-                // With CheckButtonBehavior, any number of the five buttons can be chosen together.
-                checkButtonList.Behavior = ToggleButtonListBehavior.CheckButtonBehavior;
+                // With CheckboxButtonList, any number of the five buttons can be chosen together.
+                checkButtonList.Behavior = ToggleButtonListBehavior.CheckboxButtonList;
                 checkButtonList.Plugin = slControl;
                 checkButtonList.Items = checkButtons;
-                checkButtonList.selectionChanged += selectionCheckChanged;
+                checkButtonList.add_selectionChanged(selectionCheckChanged);
                 checkButtonList.Initialize();
 
             }));
@@ -144,7 +144,7 @@ namespace Scripts02
                 {
                     s += ", ";
                 }
-                s += list.SelectedItems[i].ElementName;
+                s += ((ToggleButton)list.SelectedItems[i]).ElementName;
             }
             txtBlock.Text = s;
         }

@@ -5,6 +5,7 @@ using System.Silverlight.Presentation.Controls;
 using System.Silverlight.Presentation.Shapes;
 using System.Silverlight.Presentation.Media;
 using System.Silverlight.Presentation.Media.Animation;
+using System.Silverlight.Presentation.Animation;
 using System.Silverlight.Presentation.Documents;
 using Sys;
 using Sys.Net;
@@ -328,21 +329,21 @@ namespace SilverlightControlToolkit
 			base.Initialize();
 			
 			// Unset names default to the element name plus a suffix, for example "ok_mouseEnter".
-			if (!m_mouseEnterName) {
+			if (string.IsNullOrEmpty(m_mouseEnterName)) {
 				m_mouseEnterName = ElementName + "_mouseEnter";
 			}
-			if (!m_mouseLeaveName) {
+			if (string.IsNullOrEmpty(m_mouseLeaveName)) {
 				m_mouseLeaveName = ElementName + "_mouseLeave";
 			}
-			if (!m_mouseDownName) {
+			if (string.IsNullOrEmpty(m_mouseDownName)) {
 				m_mouseDownName = ElementName + "_mouseDown";
 			}
-			if (!m_mouseUpName) {
+			if (string.IsNullOrEmpty(m_mouseUpName)) {
 				m_mouseUpName = ElementName + "_mouseUp";
 			}
 
 			// Mouse down animation
-			if (m_mouseDownTemplate) {
+			if (!string.IsNullOrEmpty(m_mouseDownTemplate)) {
 				try {
 					// Interpolation
 					string xaml = m_mouseDownTemplate;
@@ -371,7 +372,7 @@ namespace SilverlightControlToolkit
 			}
 			
 			// Mouse enter
-		   	if (m_mouseEnterTemplate) {
+		   	if (!string.IsNullOrEmpty(m_mouseEnterTemplate)) {
 				try {
 					// Interpolation
 					string xaml = m_mouseEnterTemplate;
@@ -400,7 +401,7 @@ namespace SilverlightControlToolkit
 			}
 			
 			// Mouse leave			
-		   	if (m_mouseLeaveTemplate) {
+		   	if (!string.IsNullOrEmpty(m_mouseLeaveTemplate)) {
 				try {
 					// Interpolation
 					string xaml = m_mouseLeaveTemplate;
@@ -429,7 +430,7 @@ namespace SilverlightControlToolkit
 			}
 
 			// Mouse up
-			if (m_mouseUpTemplate) {
+			if (!string.IsNullOrEmpty(m_mouseUpTemplate)) {
 				try {
 					// Interpolation
 					string xaml = m_mouseUpTemplate;
@@ -535,7 +536,7 @@ namespace SilverlightControlToolkit
 			if (m_isMouseInner) {
 				// Trigger the click event
 				EventHandler onClick = (EventHandler)Events.GetHandler("click");
-				if (onClick) {
+				if (onClick != null) {
 					onClick(this, EventArgs.Empty);
 				}	
 				if (m_mouseUpAnim) {

@@ -33,7 +33,7 @@ namespace SilverlightControlToolkit
 			// the Scrollers setter.
 			set {
 				m_scrollContainer = value;
-				if (m_scrollers) {
+				if (m_scrollers != null) {
 					for (int i = 0; i < m_scrollers.Length; i++) {
 						m_scrollers[i].ScrollContainer = value;
 					}
@@ -49,7 +49,7 @@ namespace SilverlightControlToolkit
 			// Newly set scrollers are given the current container, which may still be null.
 			set {
 				m_scrollers = value;
-				if (m_scrollers) {
+				if (m_scrollers != null) {
 					for (int i = 0; i < m_scrollers.Length; i++) {
 						m_scrollers[i].ScrollContainer = ScrollContainer;
 					}

@@ -63,11 +63,11 @@ namespace SilverlightControlToolkit
 				double maxScroll = ScrollContainer.MaxScrollX;
 				// Page counts are rounded, so for example maxScroll 950 and width 300 give 3 pages
 				// and maxScroll snaps to 900.
-				double pageCount = Math.Round(maxScroll / width);
+				double pageCount = Math.Round(maxScroll / width, MidpointRounding.AwayFromZero);
 				maxScroll = pageCount * width;
 					
 				// Calculate where we would go in scrolling this direction
-				double page = Math.Round(scroll / width);
+				double page = Math.Round(scroll / width, MidpointRounding.AwayFromZero);
 				double newScroll;
 				// Page 0 stays at 0; at or past the last page it goes to maxScroll minus one
 				// width; otherwise it goes to the previous page.
@@ -96,11 +96,11 @@ namespace SilverlightControlToolkit
 				double scroll = ScrollContainer.ScrollX;
 				double width = ScrollContainer.Width;
 				double maxScroll = ScrollContainer.MaxScrollX;
-				double pageCount = Math.Round(maxScroll / width);
+				double pageCount = Math.Round(maxScroll / width, MidpointRounding.AwayFromZero);
 				maxScroll = pageCount * width;
 				
 				// Calculate where we would go in scrolling this direction
-				double page = Math.Round(scroll / width);
+				double page = Math.Round(scroll / width, MidpointRounding.AwayFromZero);
 
 				double newScroll;
 				// Page 0 goes to one width, and the last page is clamped to maxScroll.

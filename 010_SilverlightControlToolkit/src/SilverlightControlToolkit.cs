@@ -14,7 +14,7 @@ namespace SilverlightControlToolkit
         protected void RaiseEvent(string name)
         {
             Sys.EventHandler handler = (Sys.EventHandler)(object)Events.GetHandler(name);
-            if ((bool)(object)handler)
+            if (handler != null)
             {
                 handler.Invoke((object)this, Sys.EventArgs.Empty);
             }
@@ -29,7 +29,7 @@ namespace SilverlightControlToolkit
         {
             // Handlers are notified only when the stored value changes, with both the old and new
             // values. A missing name reads as undefined.
-            if (m_namedValues[name] != value)
+            if (!Equals(m_namedValues[name], value))
             {
                 object oldValue = m_namedValues[name];
                 m_namedValues[name] = value;
@@ -40,7 +40,7 @@ namespace SilverlightControlToolkit
         protected virtual void OnNamedValueChanged(string name, object oldValue, object newValue)
         {
             NamedValueChangedEventHandler handler = (NamedValueChangedEventHandler)(object)Events.GetHandler("namedValueChanged");
-            if ((bool)(object)handler)
+            if (handler != null)
             {
                 NamedValueChangedEventArgs args = new NamedValueChangedEventArgs();
                 args.Name = name;
@@ -81,7 +81,7 @@ namespace SilverlightControlToolkit
             base.Initialize();
             // Plugin must be set before Initialize, since behaviors resolve their elements through
             // Plugin.Content.
-            if (!(bool)(object)m_plugin)
+            if (m_plugin == null)
             {
                 throw System.Exception.InvalidOperation("AgComponent Plugin property not set.");
             }
@@ -124,7 +124,7 @@ namespace SilverlightControlToolkit
         protected virtual void OnWidthChanged()
         {
             Sys.EventHandler handler = (Sys.EventHandler)(object)Events.GetHandler("widthChanged");
-            if ((bool)(object)handler)
+            if (handler != null)
             {
                 handler.Invoke((object)this, Sys.EventArgs.Empty);
             }
@@ -191,7 +191,7 @@ namespace SilverlightControlToolkit
         protected virtual void OnHeightChanged()
         {
             Sys.EventHandler handler = (Sys.EventHandler)(object)Events.GetHandler("heightChanged");
-            if ((bool)(object)handler)
+            if (handler != null)
             {
                 handler.Invoke((object)this, Sys.EventArgs.Empty);
             }
@@ -263,12 +263,12 @@ namespace SilverlightControlToolkit
         /// </summary>
         public override void Initialize()
         {
-            if (!(bool)(object)m_elementName)
+            if (string.IsNullOrEmpty(m_elementName))
             {
                 throw System.Exception.InvalidOperation("ElementName property not set");
             }
             m_element = (System.Silverlight.Presentation.UIElement)(object)Plugin.Content.FindName(m_elementName);
-            if (!(bool)(object)m_element)
+            if (m_element == null)
             {
                 throw System.Exception.Argument("elementName", "Element name does not exist in xaml file");
             }
@@ -298,12 +298,12 @@ namespace SilverlightControlToolkit
             }
             set
             {
-                if ((bool)(object)m_scroller)
+                if (m_scroller != null)
                 {
                     m_scroller.ScrollContainer = null;
                 }
                 m_scroller = value;
-                if ((bool)(object)m_scroller)
+                if (m_scroller != null)
                 {
                     m_scroller.ScrollContainer = this;
                 }
@@ -488,10 +488,10 @@ namespace SilverlightControlToolkit
         {
             base.Initialize();
 
-            System.Silverlight.Presentation.Canvas container = (System.Silverlight.Presentation.Canvas)(object)Element;
+            System.Silverlight.Presentation.Canvas container = Element as System.Silverlight.Presentation.Canvas;
 
-            // Casts are not checked at run time here, so the Children access is used as the Canvas
-            // test. A non-Canvas element throws on this access.
+            // A non-Canvas element gives a null container, so the Children access is used as the
+            // Canvas test: it throws for such an element.
             try
             {
                 object children = container.Children;
@@ -529,8 +529,8 @@ namespace SilverlightControlToolkit
 
             m_content.add_heightChanged(m_onContentSizeChangedHandler);
             m_content.add_widthChanged(m_onContentSizeChangedHandler);
-            m_contentBox.add_translateXChanged(m_onContentBoxTranslateXChangedHandler);
-            m_contentBox.add_translateYChanged(m_onContentBoxTranslateYChangedHandler);
+            m_contentBox.TranslateXChanged += m_onContentBoxTranslateXChangedHandler;
+            m_contentBox.TranslateYChanged += m_onContentBoxTranslateYChangedHandler;
         }
 
         private Sys.EventHandler m_onContentSizeChangedHandler;
@@ -631,7 +631,7 @@ namespace SilverlightControlToolkit
         {
             base.Initialize();
 
-            m_underlyingCanvas = (System.Silverlight.Presentation.Canvas)(object)Element;
+            m_underlyingCanvas = Element as System.Silverlight.Presentation.Canvas;
 
             try
             {
@@ -706,7 +706,7 @@ namespace SilverlightControlToolkit
             {
                 AgBehavior behavior = (AgBehavior)(object)Sys.Application.FindComponent(((System.Silverlight.DependencyObject)item).Name);
 
-                if (!(bool)(object)behavior)
+                if (behavior == null)
                 {
                     throw System.Exception.InvalidOperation("A grid cannot contains UIElements without attached AgBehavior");
                 }
@@ -724,7 +724,7 @@ namespace SilverlightControlToolkit
             {
                 AgBehavior behavior = (AgBehavior)(object)Sys.Application.FindComponent(((System.Silverlight.DependencyObject)item).Name);
 
-                if (!(bool)(object)behavior)
+                if (behavior == null)
                 {
                     throw System.Exception.InvalidOperation("A grid cannot contains UIElements without attached AgBehavior");
                 }
@@ -765,7 +765,7 @@ namespace SilverlightControlToolkit
             {
                 AgBehavior behavior = (AgBehavior)(object)Sys.Application.FindComponent(((System.Silverlight.DependencyObject)UnderlyingCanvas.Children.GetItem(i)).Name);
 
-                if (!(bool)(object)behavior)
+                if (behavior == null)
                 {
                     throw System.Exception.InvalidOperation("A grid cannot contains UIElements without attached AgBehavior");
                 }
@@ -809,7 +809,7 @@ namespace SilverlightControlToolkit
                     System.Silverlight.Presentation.UIElement uEl = UnderlyingCanvas.Children.GetItem(i);
                     AgBehavior child = (AgBehavior)(object)Sys.Application.FindComponent(((System.Silverlight.DependencyObject)uEl).Name);
 
-                    if (!(bool)(object)child)
+                    if (child == null)
                     {
                         throw System.Exception.InvalidOperation("A grid cannot contains UIElements without attached AgBehavior");
                     }
@@ -839,32 +839,32 @@ namespace SilverlightControlToolkit
                 VerticalAlignment vAlignEnum = SilverlightControlToolkit.VerticalAlignment.Stretch;
                 HorizontalAlignment hAlignEnum = SilverlightControlToolkit.HorizontalAlignment.Stretch;
 
-                if ((bool)(object)vAlign)
+                if (vAlign != null)
                 {
                     vAlignEnum = (VerticalAlignment)vAlign;
                 }
 
-                if ((bool)(object)hAlign)
+                if (hAlign != null)
                 {
                     hAlignEnum = (HorizontalAlignment)hAlign;
                 }
 
-                if ((bool)(object)mLeft)
+                if (mLeft != null)
                 {
                     left = (double)mLeft;
                 }
 
-                if ((bool)(object)mRight)
+                if (mRight != null)
                 {
                     right = (double)mRight;
                 }
 
-                if ((bool)(object)mTop)
+                if (mTop != null)
                 {
                     top = (double)mTop;
                 }
 
-                if ((bool)(object)mBottom)
+                if (mBottom != null)
                 {
                     bottom = (double)mBottom;
                 }
@@ -1029,7 +1029,7 @@ namespace SilverlightControlToolkit
 
         private void OnTopClick(object sender, Sys.EventArgs args)
         {
-            if ((bool)(object)ScrollContainer)
+            if (ScrollContainer != null)
             {
                 double pos = ScrollContainer.ScrollY;
                 double h = ScrollContainer.Height;
@@ -1038,13 +1038,13 @@ namespace SilverlightControlToolkit
                 // nPages is MaxScrollY divided by the viewport height, rounded to a whole page
                 // count. Example: MaxScrollY 620 and Height 300 give 2.07, which rounds to 2
                 // pages.
-                double nPages = (int)System.Math.Round((System.Number)(double)(maxScroll / h));
+                double nPages = (int)System.Math.Round((double)(maxScroll / h), System.MidpointRounding.AwayFromZero);
                 // maxScroll is snapped to whole pages, so with the example above it becomes 600
                 // rather than 620. The last-page target below is computed from this snapped value.
                 maxScroll = (double)(nPages * h);
                 // page is the current page index: ScrollY over Height, rounded to the nearest
                 // whole number. Example: ScrollY 280 with Height 300 counts as page 1.
-                double page = (int)System.Math.Round((System.Number)(double)(pos / h));
+                double page = (int)System.Math.Round((double)(pos / h), System.MidpointRounding.AwayFromZero);
                 double moveTo = 0.0;
 
                 // On page 0 or above, the target stays at the top. From the last page or beyond,
@@ -1064,7 +1064,7 @@ namespace SilverlightControlToolkit
                 // The storyboard is built on the first click rather than in the constructor. It
                 // needs ScrollContainer and its generated content box name, and those are only
                 // available once the scroller is attached.
-                if (!(bool)(object)PageFlipperAnim)
+                if (PageFlipperAnim == null)
                 {
                     InitAnim();
                 }
@@ -1077,15 +1077,15 @@ namespace SilverlightControlToolkit
 
         private void OnBottomClick(object sender, Sys.EventArgs args)
         {
-            if ((bool)(object)ScrollContainer)
+            if (ScrollContainer != null)
             {
                 double pos = ScrollContainer.ScrollY;
                 double h = ScrollContainer.Height;
 
                 double maxScroll = ScrollContainer.MaxScrollY;
-                double nPages = (int)System.Math.Round((System.Number)(double)(maxScroll / h));
+                double nPages = (int)System.Math.Round((double)(maxScroll / h), System.MidpointRounding.AwayFromZero);
                 maxScroll = (double)(nPages * h);
-                double page = (int)System.Math.Round((System.Number)(double)(pos / h));
+                double page = (int)System.Math.Round((double)(pos / h), System.MidpointRounding.AwayFromZero);
                 double moveTo = 0.0;
 
                 // From page 0 the target is the second page. From the last page or beyond, it is
@@ -1103,7 +1103,7 @@ namespace SilverlightControlToolkit
                 {
                     moveTo = h * (page + 1);
                 }
-                if (!(bool)(object)PageFlipperAnim)
+                if (PageFlipperAnim == null)
                 {
                     InitAnim();
                 }
@@ -1156,13 +1156,13 @@ namespace SilverlightControlToolkit
             // field-held delegates stay attached to at most one button.
             set
             {
-                if ((bool)(object)m_minusBtn)
+                if (m_minusBtn != null)
                 {
                     m_minusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, (object)m_onMinusDown);
                     m_minusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, (object)m_onMinusUp);
                 }
                 m_minusBtn = value;
-                if ((bool)(object)m_minusBtn)
+                if (m_minusBtn != null)
                 {
                     m_minusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, (System.Delegate)m_onMinusDown);
                     m_minusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, (System.Delegate)m_onMinusUp);
@@ -1178,13 +1178,13 @@ namespace SilverlightControlToolkit
             }
             set
             {
-                if ((bool)(object)m_plusBtn)
+                if (m_plusBtn != null)
                 {
                     m_plusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, (object)m_onPlusDown);
                     m_plusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, (object)m_onPlusUp);
                 }
                 m_plusBtn = value;
-                if ((bool)(object)m_plusBtn)
+                if (m_plusBtn != null)
                 {
                     m_plusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, (System.Delegate)m_onPlusDown);
                     m_plusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, (System.Delegate)m_onPlusUp);
@@ -1222,7 +1222,7 @@ namespace SilverlightControlToolkit
         {
             // Ticks only while the pointer is over the button. A held press that drags off the
             // button stops scrolling, though the interval keeps running until mouse up.
-            if ((bool)(object)ScrollContainer && m_plusBtn.IsMouseInner)
+            if (ScrollContainer != null && m_plusBtn.IsMouseInner)
             {
                 ApplyPlusTick();
             }
@@ -1238,7 +1238,7 @@ namespace SilverlightControlToolkit
 
         private void OnMinusTick(object sender, Sys.EventArgs args)
         {
-            if ((bool)(object)ScrollContainer && m_minusBtn.IsMouseInner)
+            if (ScrollContainer != null && m_minusBtn.IsMouseInner)
             {
                 ApplyMinusTick();
             }

@@ -5,6 +5,7 @@ using System.Silverlight.Presentation.Controls;
 using System.Silverlight.Presentation.Shapes;
 using System.Silverlight.Presentation.Media;
 using System.Silverlight.Presentation.Media.Animation;
+using System.Silverlight.Presentation.Animation;
 using System.Silverlight.Presentation.Documents;
 using Sys;
 using Sys.Net;
@@ -65,7 +66,7 @@ namespace SilverlightControlToolkit
 			RaisePropertyChanged("isPushed");
 			if (newValue) {
 				EventHandler onPushed = (EventHandler)Events.GetHandler("pushed");
-				if (onPushed) {
+				if (onPushed != null) {
 					onPushed(this, EventArgs.Empty);
 				}
 				
@@ -75,7 +76,7 @@ namespace SilverlightControlToolkit
 			}
 			else {
 				EventHandler onUnPushed = (EventHandler)Events.GetHandler("unpushed");
-				if (onUnPushed) {
+				if (onUnPushed != null) {
 					onUnPushed(this, EventArgs.Empty);
 				}
 				
@@ -94,7 +95,7 @@ namespace SilverlightControlToolkit
 			if (IsMouseInner) {
 				// Trigger the click event
 				EventHandler onClick = (EventHandler)Events.GetHandler("click");
-				if (onClick) {
+				if (onClick != null) {
 					onClick(this, EventArgs.Empty);
 				}	
 				

@@ -109,7 +109,7 @@ namespace SilverlightControlToolkit
 			m_selectedItems.Add(sender);
 			
 			EventHandler onSelectionChanged = (EventHandler)Events.GetHandler("selectionChanged");
-			if (onSelectionChanged) {
+			if (onSelectionChanged != null) {
 				onSelectionChanged(this, EventArgs.Empty);
 			}				
 		}
@@ -122,7 +122,7 @@ namespace SilverlightControlToolkit
 			// we don't raise the event since it will be raised in the OnItemPushed
 			if (!m_isRadioPushing) {			
 				EventHandler onSelectionChanged = (EventHandler)Events.GetHandler("selectionChanged");
-				if (onSelectionChanged) {
+				if (onSelectionChanged != null) {
 					onSelectionChanged(this, EventArgs.Empty);
 				}				
 			}

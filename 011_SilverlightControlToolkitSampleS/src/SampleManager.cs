@@ -172,7 +172,7 @@ namespace SilverlightControlToolkit.SampleScripts
             m_myBtn.ElementName = "MyButton";
             // All three push buttons share one set of templates and one click handler. Each is
             // registered with the application only after Initialize.
-            m_myBtn.click+=new Sys.EventHandler(onBtnClick);
+            m_myBtn.add_click(new Sys.EventHandler(onBtnClick));
             m_myBtn.MouseEnterTemplate = btnEnterTemplate;
             m_myBtn.MouseLeaveTemplate = btnLeaveTemplate;
             m_myBtn.MouseDownTemplate = btnDownTemplate;
@@ -183,7 +183,7 @@ namespace SilverlightControlToolkit.SampleScripts
             m_myBtn1 = new Button();
             m_myBtn1.Plugin = Plugin;
             m_myBtn1.ElementName = "MyButton1";
-            m_myBtn1.click += new Sys.EventHandler(onBtnClick);
+            m_myBtn1.add_click(new Sys.EventHandler(onBtnClick));
             m_myBtn1.MouseEnterTemplate = btnEnterTemplate;
             m_myBtn1.MouseLeaveTemplate = btnLeaveTemplate;
             m_myBtn1.MouseDownTemplate = btnDownTemplate;
@@ -195,7 +195,7 @@ namespace SilverlightControlToolkit.SampleScripts
             m_myBtn2 = new Button();
             m_myBtn2.Plugin = Plugin;
             m_myBtn2.ElementName = "MyButton2";
-            m_myBtn2.click += new Sys.EventHandler(onBtnClick);
+            m_myBtn2.add_click(new Sys.EventHandler(onBtnClick));
             m_myBtn2.MouseEnterTemplate = btnEnterTemplate;
             m_myBtn2.MouseLeaveTemplate = btnLeaveTemplate;
             m_myBtn2.MouseDownTemplate = btnDownTemplate;
@@ -210,9 +210,9 @@ namespace SilverlightControlToolkit.SampleScripts
             m_toggle = new ToggleButton();
             m_toggle.Plugin = Plugin;
             m_toggle.ElementName = "ToggleButton";
-            m_toggle.click += new Sys.EventHandler(onBtnClick);
-            m_toggle.pushed += new Sys.EventHandler(onPushed);
-            m_toggle.unpushed += new Sys.EventHandler(onUnPushed);
+            m_toggle.add_click(new Sys.EventHandler(onBtnClick));
+            m_toggle.add_pushed(new Sys.EventHandler(onPushed));
+            m_toggle.add_unpushed(new Sys.EventHandler(onUnPushed));
             m_toggle.MouseEnterTemplate = btnEnterTemplate;
             m_toggle.MouseLeaveTemplate = btnLeaveTemplate;
             m_toggle.MouseDownTemplate = btnDownTemplate;
@@ -243,14 +243,14 @@ namespace SilverlightControlToolkit.SampleScripts
             m_tbList.Items = items;
             // Radio behavior is set on the list, not on each toggle. The same toggle type serves
             // for both radio and check groups.
-            m_tbList.Behavior = ToggleButtonListBehavior.Radio;
+            m_tbList.Behavior = ToggleButtonListBehavior.RadioButtonList;
             m_tbList.ID = "ToggleButtonList0";
 
 
            m_tbList.Initialize();
            // The handler is attached after Initialize, so a selection change raised during
            // Initialize would not reach onSelectionChanged.
-           m_tbList.selectionChanged += new Sys.EventHandler(onSelectionChanged);
+           m_tbList.add_selectionChanged(new Sys.EventHandler(onSelectionChanged));
             Sys.Application.AddComponent(m_tbList);
 
 
@@ -275,12 +275,12 @@ namespace SilverlightControlToolkit.SampleScripts
             m_tbList2.Items = items2;
             // Check behavior lets several items be selected at once, so the debug text can list
             // more than one ID.
-            m_tbList2.Behavior = ToggleButtonListBehavior.Check;
+            m_tbList2.Behavior = ToggleButtonListBehavior.CheckboxButtonList;
             m_tbList2.ID = "ToggleButtonList1";
 
 
             m_tbList2.Initialize();
-            m_tbList2.selectionChanged += new Sys.EventHandler(onSelectionChanged);
+            m_tbList2.add_selectionChanged(new Sys.EventHandler(onSelectionChanged));
             Sys.Application.AddComponent(m_tbList2);
 
             m_stackPanel = new StackPanel();

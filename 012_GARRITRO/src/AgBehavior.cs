@@ -29,7 +29,7 @@ namespace GARRITRO
         public virtual void RaiseEvent(String name)
         {
             EventHandler h = (EventHandler) this.Events.GetHandler(name);
-            if (h)
+            if (h != null)
             {
                 h(this, EventArgs.Empty);
             }
@@ -46,7 +46,7 @@ namespace GARRITRO
         /// </summary>
         public void SetNamedValue(String name, object value)
         {
-            if (m_namedValues[name] != value)
+            if (!Equals(m_namedValues[name], value))
             {
                 // The old value must be read before the store is overwritten, or the event would
                 // report the new value twice.
@@ -59,7 +59,7 @@ namespace GARRITRO
         protected virtual void OnNamedValueChanged(String name, object oldValue, object newValue)
         {
             NamedValueChangedEventHandler h = (NamedValueChangedEventHandler) this.Events.GetHandler("namedValueChanged");
-		    if (h)
+		    if (h != null)
 		    {
 			    NamedValueChangedEventArgs e = new NamedValueChangedEventArgs();
 			    e.Name = name;

@@ -86,7 +86,7 @@ namespace GARRITRO
             base.Initialize();
             // Accessing Children throws for a non-Canvas element, which is how the type check is
             // made.
-            m_underlyingCanvas = (Canvas) Element;
+            m_underlyingCanvas = Element as Canvas;
             try
             {
                 UIElementCollection ch = m_underlyingCanvas.Children;

@@ -309,8 +309,8 @@ namespace GARRITRO
 
             Element.RemoveEventListener(InputEvent.MouseEnter, m_mouseEnterHandler);
             Element.RemoveEventListener(InputEvent.MouseLeave, m_mouseLeaveHandler);
-            Element.RemoveEventListener(InputEvent.MouseDown, m_mouseDownHandler);
-            Element.RemoveEventListener(InputEvent.MouseUp, m_mouseUpHandler);
+            Element.RemoveEventListener(InputEvent.MouseLeftButtonDown, m_mouseDownHandler);
+            Element.RemoveEventListener(InputEvent.MouseLeftButtonUp, m_mouseUpHandler);
 
             m_mouseEnterHandler = null;
             m_mouseLeaveHandler = null;
@@ -471,8 +471,8 @@ namespace GARRITRO
 
             Element.AddEventListener(InputEvent.MouseEnter, m_mouseEnterHandler);
             Element.AddEventListener(InputEvent.MouseLeave, m_mouseLeaveHandler);
-            Element.AddEventListener(InputEvent.MouseDown, m_mouseDownHandler);
-            Element.AddEventListener(InputEvent.MouseUp, m_mouseUpHandler);
+            Element.AddEventListener(InputEvent.MouseLeftButtonDown, m_mouseDownHandler);
+            Element.AddEventListener(InputEvent.MouseLeftButtonUp, m_mouseUpHandler);
         }
 
         public bool IsMouseDown {

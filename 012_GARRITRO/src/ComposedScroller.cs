@@ -21,7 +21,7 @@ public class ComposedScroller : IScroller
         set
         {
             m_scrollContainer = value;
-            if (m_scrollers)
+            if (m_scrollers != null)
             {
                 for (int i=0; i< m_scrollers.Length; i++)
                 {
@@ -41,7 +41,7 @@ public class ComposedScroller : IScroller
         {
             // Newly assigned scrollers get the current container immediately, which may be null.
             m_scrollers = value;
-            if (m_scrollers)
+            if (m_scrollers != null)
             {
                 for (int i=0; i< m_scrollers.Length; i++)
                 {

@@ -175,9 +175,8 @@ namespace GARRITRO
 
 		public void UpdateLayout(AgBehavior child)
 		{
-			// This casts the flag to bool directly, so it relies on the flag already being set on
-			// the child before the first call.
-			if (!this.LayoutSuspended && !(bool)child.GetNamedValue(Grid.UpdatingLayout))
+			// A flag never set reads as false.
+			if (!this.LayoutSuspended && !((bool?)child.GetNamedValue(Grid.UpdatingLayout) ?? false))
 			{
 				child.SetNamedValue(Grid.UpdatingLayout, true);
 				var valVertical = child.GetNamedValue(Grid.VerticalAlignment);

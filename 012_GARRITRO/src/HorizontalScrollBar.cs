@@ -68,7 +68,7 @@ public class HorizontalScrollBar : ScrollBarBase
     {
         base.OnBarContainerSet();
         MouseEventHandler onMouseMove = new MouseEventHandler(OnMouseMove);
-        BarContainer.Element.AddEventListener(InputEvent.MouseMoveEvent, onMouseMove);
+        BarContainer.Element.AddEventListener(InputEvent.MouseMove, onMouseMove);
     }
 
     private void OnMouseMove(object sender, MouseEventArgs args)

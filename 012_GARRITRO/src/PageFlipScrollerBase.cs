@@ -132,9 +132,9 @@ namespace GARRITRO
                 Double scrollXSave = ScrollContainer.ScrollX;
                 Double width = ScrollContainer.Width;
                 Double maxScrollX = ScrollContainer.MaxScrollX;
-                Double maxPage = Math.Round((maxScrollX / width));
+                Double maxPage = Math.Round((maxScrollX / width), MidpointRounding.AwayFromZero);
                 maxScrollX = maxPage * width;
-                Double curPage = Math.Round((scrollXSave / width));
+                Double curPage = Math.Round((scrollXSave / width), MidpointRounding.AwayFromZero);
                 Double toMove = 0;
                 if (curPage <= 0)
                 {
@@ -171,9 +171,9 @@ namespace GARRITRO
                 Double scrollXSave = ScrollContainer.ScrollX;
                 Double width = ScrollContainer.Width;
                 Double maxScrollX = ScrollContainer.MaxScrollX;
-                Double maxPage = Math.Round((maxScrollX / width));
+                Double maxPage = Math.Round((maxScrollX / width), MidpointRounding.AwayFromZero);
                 maxScrollX = maxPage * width;
-                Double curPage = Math.Round((scrollXSave / width));
+                Double curPage = Math.Round((scrollXSave / width), MidpointRounding.AwayFromZero);
                 Double toMove = 0;
                 if (curPage <= 0)
                 {

@@ -196,7 +196,7 @@ namespace GARRITRO
         { 
             // Steps stop while the pointer is outside the button, even if the interval is still
             // running.
-            if (ScrollContainer && m_plusBtn.IsMouseInner) 
+            if (ScrollContainer != null && m_plusBtn.IsMouseInner) 
             { 
                 ApplyPlusTick(); 
             } 
@@ -214,7 +214,7 @@ namespace GARRITRO
     
         void OnMinusTick(Object sender, EventArgs args)
         {
-            if (ScrollContainer && m_minusBtn.IsMouseInner)
+            if (ScrollContainer != null && m_minusBtn.IsMouseInner)
             {
                 ApplyMinusTick();
             }

@@ -52,12 +52,12 @@ public class ScrollContainer : AgBehavior
         }
         set
         {
-            if (m_scroller)
+            if (m_scroller != null)
             {
                 m_scroller.ScrollContainer = null;
             }
             m_scroller = value;
-            if (m_scroller)
+            if (m_scroller != null)
             {
                 m_scroller.ScrollContainer = this;
             }
@@ -255,7 +255,7 @@ public class ScrollContainer : AgBehavior
         };
         add_heightChanged(heightChanged);
         add_widthChanged(heightChanged);
-        Canvas currentElement = (Canvas)Element;
+        Canvas currentElement = Element as Canvas;
         
         try
         {

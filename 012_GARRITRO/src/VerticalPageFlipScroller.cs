@@ -61,12 +61,12 @@ namespace GARRITRO {
                 // The page count is rounded so that a partial last page is dropped or counted
                 // whole. For example, 390 / 100 = 3.9, which rounds to 4 pages, so the scrollable
                 // height becomes 400.
-                double pageCount = (int)System.Math.Round(scrollableHeight / viewportHeight);
+                double pageCount = (int)System.Math.Round(scrollableHeight / viewportHeight, System.MidpointRounding.AwayFromZero);
                 scrollableHeight = pageCount * viewportHeight;
 
                 // The current position is snapped to the nearest page index. For example, ScrollY
                 // 240 gives index 2, and the target becomes 100.
-                double roundCount = (int)System.Math.Round(y / viewportHeight);
+                double roundCount = (int)System.Math.Round(y / viewportHeight, System.MidpointRounding.AwayFromZero);
 
                 var target = 0.0;
                 if (roundCount <= 0) {
@@ -100,10 +100,10 @@ namespace GARRITRO {
                 var viewportHeight = ScrollContainer.Height;
                 var scrollableHeight = ScrollContainer.MaxScrollY;
 
-                double pageCount = (int)System.Math.Round(scrollableHeight / viewportHeight);
+                double pageCount = (int)System.Math.Round(scrollableHeight / viewportHeight, System.MidpointRounding.AwayFromZero);
                 scrollableHeight = pageCount * viewportHeight;
 
-                double roundCount = (int)System.Math.Round(y / viewportHeight);
+                double roundCount = (int)System.Math.Round(y / viewportHeight, System.MidpointRounding.AwayFromZero);
 
                 var target = 0.0;
                 if (roundCount <= 0) {

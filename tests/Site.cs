@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Silverlight;
+using System.Silverlight.Presentation;
+using Browser;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>Opens the sample pages through the browser stand-in, as a user's browser would.</summary>
+    public sealed class Site
+    {
+        private readonly StringWriter m_output = new StringWriter();
+
+        public Site(string page)
+        {
+            var root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "README.md")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            Page = Page.Open(Path.Combine(root, page), m_output);
+        }
+
+        public Page Page { get; }
+
+        public ControlContent Content => Page.Content;
+
+        public SilverlightControl Plugin => (SilverlightControl)Page.Manager.GetType().GetProperty("Plugin").GetValue(Page.Manager);
+
+        public string Output => m_output.ToString();
+
+        /// <summary>Runs browser commands, one a line, and returns what they printed.</summary>
+        public string Run(params string[] commands)
+        {
+            int start = m_output.GetStringBuilder().Length;
+            foreach (var command in commands)
+            {
+                Page.Execute(command);
+            }
+            return m_output.ToString().Substring(start);
+        }
+
+        public DependencyObject Find(string name) => Content.FindName(name);
+
+        public object Value(string name, string property) => Find(name).GetValue(property);
+
+        /// <summary>A new canvas named NAME, made from XAML and added to the scene's root.</summary>
+        public Canvas AddCanvas(string xaml)
+        {
+            var canvas = (Canvas)Content.CreateFromXaml(xaml.Replace("<Canvas ", "<Canvas xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' "));
+            Content.Root.Children.Add(canvas);
+            return canvas;
+        }
+    }
+}
