@@ -117,8 +117,9 @@ namespace System.Silverlight
             }
         }
 
+        /// <summary>Numbers as JavaScript prints them: invariant, and -0 as 0.</summary>
         private static string Format(object value) =>
-            value is double d ? d.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture);
+            value is double d ? (d == 0 ? 0.0 : d).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture);
 
         public static bool operator true(DependencyObject o) => o is not null;
         public static bool operator false(DependencyObject o) => o is null;
