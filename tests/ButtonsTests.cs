@@ -82,5 +82,21 @@ namespace Tests
             Assert.NotEqual(first.DownAnim.Name, second.DownAnim.Name);
             Assert.Same(first.DownAnim, site.Find(first.DownAnim.Name));
         }
+    
+        [Fact]
+        public void DisposedButtonNoLongerClicksAndFreesItsElement()
+        {
+            var site = new Site("003_01Buttons/src/Default.aspx");
+            var button = NewButton(site, "probe");
+            int clicks = 0;
+            button.add_click((sender, args) => clicks++);
+            site.Run("click probe");
+            Assert.Equal(1, clicks);
+
+            button.Dispose();
+            site.Run("click probe");
+            Assert.Equal(1, clicks);
+            Assert.Null(AgBehavior.FindBehaviorByUIElement((UIElement)site.Find("probe")));
+        }
     }
 }
