@@ -93,8 +93,12 @@ namespace Tests
             Assert.Equal(250.0, site.Value("b", "Canvas.Left"));
             Assert.Equal(270.0, site.Value("d", "Width"));
 
-            a.SetNamedValue(Grid.MarginLeft, 9);
+            int changes = 0;
+            a.add_namedValueChanged((sender, args) => changes += args.Name == Grid.MarginLeft ? 1 : 0);
+            a.SetNamedValue(Grid.MarginLeft, 9.0);
+            a.SetNamedValue(Grid.MarginLeft, 9.0);
             Assert.Equal(9.0, site.Value("a", "Canvas.Left"));
+            Assert.Equal(1, changes);
 
             grid.SuspendLayout();
             a.SetNamedValue(Grid.MarginLeft, 20);

@@ -201,14 +201,13 @@ namespace System.Silverlight
     public class ControlParameters
     {
         internal readonly string Source;
-        internal readonly DOMElement ParentElement;
         public bool windowless;
         public string style;
 
+        /// <summary>Nothing is drawn, so the host element only names where the plug-in would be.</summary>
         public ControlParameters(string source, DOMElement parentElement)
         {
             Source = source;
-            ParentElement = parentElement;
         }
     }
 
