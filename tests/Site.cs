@@ -16,12 +16,21 @@ namespace Tests
 
         public Site(string page)
         {
-            var root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "README.md")))
+            Page = Page.Open(Path.Combine(Root, page), m_output);
+        }
+
+        /// <summary>The checkout's root folder.</summary>
+        public static string Root
+        {
+            get
             {
-                root = Path.GetDirectoryName(root);
+                var root = AppContext.BaseDirectory;
+                while (!File.Exists(Path.Combine(root, "README.md")))
+                {
+                    root = Path.GetDirectoryName(root);
+                }
+                return root;
             }
-            Page = Page.Open(Path.Combine(root, page), m_output);
         }
 
         public Page Page { get; }

@@ -15,11 +15,7 @@ namespace Tests
         [Fact]
         public async System.Threading.Tasks.Task SitesServeTheirSixPagesThroughMonosAspNet()
         {
-            var root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "README.md")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
+            var root = Site.Root;
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
