@@ -37,7 +37,7 @@ namespace Tests
 
         public ControlContent Content => Page.Content;
 
-        public SilverlightControl Plugin => (SilverlightControl)Page.Manager.GetType().GetProperty("Plugin").GetValue(Page.Manager);
+        public SilverlightControl Plugin => Page.Plugin;
 
         public string Output => m_output.ToString();
 

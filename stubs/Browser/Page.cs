@@ -30,7 +30,10 @@ namespace Browser
         /// <summary>The client object that the page's $create made.</summary>
         public object Manager { get; }
 
-        public ControlContent Content => ((SilverlightControl)Manager.GetType().GetProperty("Plugin").GetValue(Manager)).Content;
+        /// <summary>The manager's plug-in (both toolkits' SLManager have a Plugin property).</summary>
+        public SilverlightControl Plugin => (SilverlightControl)Manager.GetType().GetProperty("Plugin").GetValue(Manager);
+
+        public ControlContent Content => Plugin.Content;
 
         /// <summary>Opens a page: runs its $create statement and drains the event loop.</summary>
         public static Page Open(string markupPath, TextWriter output)

@@ -461,8 +461,6 @@ namespace System.Silverlight.Presentation
 
         public UIElement GetItem(int index) => (UIElement)Items[index];
 
-        public void Add(UIElement item) => Insert(Items.Count, item);
-
         public void Insert(int index, UIElement item) => base.Insert(index, item);
 
         public void Remove(UIElement item) => base.Remove(item);
