@@ -110,7 +110,8 @@ namespace Tests
             Assert.Equal("ElementName property not set", Assert.Throws<InvalidOperationException>(missing.Initialize).Message);
 
             var unknown = new Toolkit.AgBehavior { Plugin = site.Plugin, ElementName = "NoSuchElement" };
-            Assert.ThrowsAny<ArgumentException>(unknown.Initialize);
+            var error = Assert.Throws<ArgumentException>(unknown.Initialize);
+            Assert.Equal(("elementName", "Element name does not exist in xaml file"), (error.ParamName, error.Message.Split(" (")[0]));
             Assert.False(unknown.IsInitialized);
         }
     }

@@ -267,7 +267,13 @@ namespace SilverlightControlToolkit
             {
                 throw System.Exception.InvalidOperation("ElementName property not set");
             }
-            m_element = (System.Silverlight.Presentation.UIElement)(object)Plugin.Content.FindName(m_elementName);
+            try
+            {
+                m_element = (System.Silverlight.Presentation.UIElement)(object)Plugin.Content.FindName(m_elementName);
+            }
+            catch
+            {
+            }
             if (m_element == null)
             {
                 throw System.Exception.Argument("elementName", "Element name does not exist in xaml file");
