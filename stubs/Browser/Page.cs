@@ -17,14 +17,12 @@ namespace Browser
 {
     public class Page
     {
-        private readonly TextWriter m_output;
         private double m_x;
         private double m_y;
 
-        private Page(object manager, TextWriter output)
+        private Page(object manager)
         {
             Manager = manager;
-            m_output = output;
         }
 
         /// <summary>The client object that the page's $create made.</summary>
@@ -55,7 +53,7 @@ namespace Browser
             }
             manager.Initialize();
             Window.Drain();
-            return new Page(manager, output);
+            return new Page(manager);
         }
 
         /// <summary>Runs one command line, then drains the event loop; a failure is printed, not thrown.</summary>
@@ -77,7 +75,7 @@ namespace Browser
                 {
                     e = e.InnerException;
                 }
-                m_output.WriteLine("error: " + e.Message);
+                Window.Output.WriteLine("error: " + e.Message);
             }
         }
 
@@ -117,7 +115,7 @@ namespace Browser
                     break;
                 case "show":
                     var shown = args.Length > 0 ? Content.FindName(args[0]) : Content.Root;
-                    shown.Show(m_output, "", null);
+                    shown.Show(Window.Output, "", null);
                     break;
                 default:
                     throw new ArgumentException("unknown command '" + command + "'");
