@@ -48,7 +48,8 @@ namespace Tests
                 Assert.True((double)tag.GetValue("Canvas.Left") + tag.ActualWidth <= 200, tag.Name + " passes the cloud's width");
             }
 
-            Assert.Equal(Visibility.Visible, ((UIElement)site.Find("loadingPanel")).Visibility);
+            // The templates have arrived: the loading indicator is hidden.
+            Assert.Equal(Visibility.Collapsed, ((UIElement)site.Find("loadingPanel")).Visibility);
             site.Run("click alignCenter");
             Assert.Equal("#FF4682B4", ((System.Silverlight.DependencyObject)site.Value("alignCenter_bg", "Fill")).GetValue("Color"));
         }

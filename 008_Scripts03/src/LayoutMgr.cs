@@ -102,7 +102,7 @@ namespace Scripts03
             }
 
             ((System.Silverlight.Presentation.UIElement)Plugin.Content.FindName("loadingPanel")).Visibility =
-                    System.Silverlight.Presentation.Visibility.Visible;
+                    System.Silverlight.Presentation.Visibility.Collapsed;
         }
 
         public void ChangeCancelBtnSize(double newSize)
