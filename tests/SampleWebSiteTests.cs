@@ -17,6 +17,10 @@ namespace Tests
             var site = new Site(DefaultPage);
             double gridWidth = Number(site, "GridSample", "Width");
 
+            // Pressed elsewhere and released over a button: no click, no toggle.
+            site.Run("down txtDebug", "enter MyButton1", "up MyButton1", "down txtDebug", "enter ToggleButton", "up ToggleButton");
+            Assert.Equal("", site.Value("txtDebug", "Text"));
+
             site.Run("click MyButton1");
             Assert.Equal("Click ! MyButton1", site.Value("txtDebug", "Text"));
             Assert.Equal(200.0, site.Value("StackPanelTest", "Width"));
@@ -49,6 +53,39 @@ namespace Tests
             Assert.Equal((-200.0, -150.0), (box.X, box.Y));
             site.Run("click Left", "click Top");
             Assert.Equal((0.0, 0.0), (box.X, box.Y));
+        }
+
+        private static Toolkit.Button NewButton(Site site, string name)
+        {
+            site.AddCanvas("<Canvas x:Name='" + name + "' />");
+            var button = new Toolkit.Button { Plugin = site.Plugin, ElementName = name };
+            button.Initialize();
+            return button;
+        }
+
+        [Fact]
+        public void FlipsStayWithinContentThatFitsAndALostReleaseLeavesNoRepeat()
+        {
+            var site = new Site("002_SilverlightControlToolkitSampleW/src/Scrolling.aspx");
+            var bar = new Toolkit.HorizontalScrollBar { PlusBtn = NewButton(site, "plus") };
+            var flips = new Toolkit.IScroller[] {
+                new Toolkit.HorizontalPageFlipScroller { RightButton = NewButton(site, "r") },
+                new Toolkit.VerticalPageFlipScroller { BottomButton = NewButton(site, "b") }, bar };
+            // Content 140 in a 100 viewport overhangs by less than half a page: no page to flip to.
+            site.AddCanvas("<Canvas x:Name='fit' Width='100' Height='100' />");
+            site.AddCanvas("<Canvas><Canvas x:Name='fitContent' Width='140' Height='140' /></Canvas>");
+            var content = new Toolkit.AgBehavior { Plugin = site.Plugin, ElementName = "fitContent" };
+            content.Initialize();
+            var container = new Toolkit.ScrollContainer { Plugin = site.Plugin, ElementName = "fit", Content = content,
+                Scroller = new Toolkit.ComposedScroller { Scrollers = flips } };
+            container.Initialize();
+
+            site.Run("click r", "click b");
+            Assert.Equal((0.0, 0.0), (container.ScrollX, container.ScrollY));
+
+            // The first press's release never arrived (let go outside the plug-in); the next release stops the repeat.
+            site.Run("enter plus", "down plus", "down plus", "up plus", "wait 100");
+            Assert.Equal(10.0, container.ScrollX);
         }
 
         private static Toolkit.AgBehavior Registered(Site site, string name, params object[] namedValues)

@@ -530,6 +530,10 @@ namespace SilverlightControlToolkit
 		protected virtual void OnMouseUp(object sender, MouseEventArgs args) 
 		{
 			Debug.Trace("Up");
+			// A release without a press on the button is no click
+			if (!m_isMouseDown) {
+				return;
+			}
 			// Always release the mouse
 			Element.ReleaseMouseCapture();
 			// If the mouse is still above the control

@@ -34,12 +34,16 @@ namespace SilverlightControlToolkit
 		public Button LeftButton {
 			get { return m_leftButton; }
 			
-			// The handler is attached to the new button but never detached from the old one; a
-			// null value throws.
+			// The handler is detached from the old button and attached to the new one, if any.
 			set {
 				if (m_leftButton != value) {
+					if (m_leftButton) {
+						m_leftButton.remove_click(m_onLeftClick);
+					}
 					m_leftButton = value;
-					m_leftButton.add_click(m_onLeftClick);
+					if (m_leftButton) {
+						m_leftButton.add_click(m_onLeftClick);
+					}
 				}
 			}
 		}
@@ -49,8 +53,13 @@ namespace SilverlightControlToolkit
 			
 			set {
 				if (m_rightButton != value) {
+					if (m_rightButton) {
+						m_rightButton.remove_click(m_onRightClick);
+					}
 					m_rightButton = value;
-					m_rightButton.add_click(m_onRightClick);
+					if (m_rightButton) {
+						m_rightButton.add_click(m_onRightClick);
+					}
 				}
 			}
 		}
@@ -103,8 +112,9 @@ namespace SilverlightControlToolkit
 				double page = Math.Round(scroll / width, MidpointRounding.AwayFromZero);
 
 				double newScroll;
-				// Page 0 goes to one width, and the last page is clamped to maxScroll.
-				if (page <= 0) {
+				// Page 0 goes to one width if there is a page to go to, and the last page is clamped
+				// to maxScroll.
+				if (page <= 0 && pageCount > 0) {
 					newScroll = width;
 				}
 				else if (page >= pageCount) {

@@ -234,8 +234,9 @@ namespace SilverlightControlToolkit
         }
 
         /// <summary>
-        /// Returns a name not yet used in the plugin's content. FindName throwing is taken to mean
-        /// the name is free. If a name is found, the method recurses with the next counter value.
+        /// Returns a name not yet used in the plugin's content. FindName throwing or returning null
+        /// is taken to mean the name is free. If a name is found, the method recurses with the next
+        /// counter value.
         /// The counter is static, so names never repeat within the page even across different
         /// plugins.
         /// </summary>
@@ -244,8 +245,7 @@ namespace SilverlightControlToolkit
             string generatedName = "__sct_generated_" + (++s_lastGenerated);
             try
             {
-                plugin.Content.FindName(generatedName);
-                return GenerateName(plugin);
+                return (plugin.Content.FindName(generatedName) == null) ? generatedName : GenerateName(plugin);
             }
             catch
             {
@@ -999,7 +999,7 @@ namespace SilverlightControlToolkit
         }
 
         /// <summary>
-        /// Each new button gets the click handler. The previous button keeps its subscription.
+        /// The click handler moves from the previous button to the new one, if any.
         /// </summary>
         public Button TopButton
         {
@@ -1011,8 +1011,15 @@ namespace SilverlightControlToolkit
             {
                 if ((object)m_topButton != (object)value)
                 {
+                    if (m_topButton != null)
+                    {
+                        m_topButton.remove_click(m_onTopClick);
+                    }
                     m_topButton = value;
-                    m_topButton.add_click(m_onTopClick);
+                    if (m_topButton != null)
+                    {
+                        m_topButton.add_click(m_onTopClick);
+                    }
                 }
             }
         }
@@ -1027,8 +1034,15 @@ namespace SilverlightControlToolkit
             {
                 if ((object)m_bottomButton != (object)value)
                 {
+                    if (m_bottomButton != null)
+                    {
+                        m_bottomButton.remove_click(m_onBottomClick);
+                    }
                     m_bottomButton = value;
-                    m_bottomButton.add_click(m_onBottomClick);
+                    if (m_bottomButton != null)
+                    {
+                        m_bottomButton.add_click(m_onBottomClick);
+                    }
                 }
             }
         }
@@ -1094,10 +1108,11 @@ namespace SilverlightControlToolkit
                 double page = (int)System.Math.Round((double)(pos / h), System.MidpointRounding.AwayFromZero);
                 double moveTo = 0.0;
 
-                // From page 0 the target is the second page. From the last page or beyond, it is
-                // the snapped maxScroll. Anywhere else, it is one page down. The target is not
-                // clamped to MaxScrollY, so snapping can land up to half a page past it.
-                if (page <= 0.0)
+                // From page 0 the target is the second page, if there are pages to scroll. From the
+                // last page or beyond, it is the snapped maxScroll. Anywhere else, it is one page
+                // down. The target is not clamped to MaxScrollY, so snapping can land up to half a
+                // page past it.
+                if (page <= 0.0 && nPages > 0.0)
                 {
                     moveTo = h;
                 }
@@ -1201,14 +1216,17 @@ namespace SilverlightControlToolkit
         protected virtual void OnMinusMouseDown(object sender, System.Silverlight.Presentation.MouseEventArgs args)
         {
             // Scrolls one step immediately, then repeats every TimeSpan milliseconds through
-            // window.setInterval until the button is released.
+            // window.setInterval until the button is released. An interval left running by a press
+            // whose release never arrived is cleared first.
             OnMinusTick(null, null);
+            System.Type.InvokeMethod((System.Type)null, "clearInterval", new object[] { m_intervalID });
             m_intervalID = (object)System.Type.InvokeMethod((System.Type)null, "setInterval", new object[] { new Sys.EventHandler(OnMinusTick), m_timeSpan });
         }
 
         protected virtual void OnPlusMouseDown(object sender, System.Silverlight.Presentation.MouseEventArgs args)
         {
             OnPlusTick(null, null);
+            System.Type.InvokeMethod((System.Type)null, "clearInterval", new object[] { m_intervalID });
             m_intervalID = (object)System.Type.InvokeMethod((System.Type)null, "setInterval", new object[] { new Sys.EventHandler(OnPlusTick), m_timeSpan });
         }
 

@@ -89,6 +89,10 @@ namespace SilverlightControlToolkit
 		protected override void OnMouseUp(object sender, MouseEventArgs args) 
 		{
 			Debug.Trace("Up");
+			// A release without a press on the button is no click
+			if (!IsMouseDown) {
+				return;
+			}
 			// Always release the mouse
 			Element.ReleaseMouseCapture();
 			// If the mouse is still above the control
