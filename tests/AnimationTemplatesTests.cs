@@ -37,6 +37,8 @@ namespace Tests
 
             site.Run("enter radio2", "down radio2", "leave radio2", "up radio2");
             Assert.Equal("Selection: ", Text(site, "txtSelectedRadio"));
+            site.Run("leave radio2", "down txtSelectedRadio", "enter radio2", "up radio2");
+            Assert.Equal("Selection: ", Text(site, "txtSelectedRadio"));
             Assert.Equal(0.0, site.Value("radio2_dot", "Opacity"));
 
             site.Run("click radio2");

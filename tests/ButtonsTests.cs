@@ -28,6 +28,10 @@ namespace Tests
             Assert.Equal("", site.Run("leave buttonOk", "up buttonCancel"));
             Assert.Equal("#FF4682B4", FillColor(site, "buttonOk_rect"));
             Assert.Equal("alert: Ok\n", site.Run("click buttonOk").Replace("\r", ""));
+
+            // Pressed elsewhere and released over the button: no click.
+            site.AddCanvas("<Canvas x:Name='outside' />");
+            Assert.Equal("", site.Run("down outside", "enter buttonOk", "up buttonOk"));
         }
 
         private sealed class ProbeButton : Button

@@ -169,8 +169,9 @@ namespace Tests
 
             Assert.Equal((40.0, 0.0), (Number(site, "f1", "Canvas.Left"), Number(site, "f1", "Canvas.Top")));
             Assert.Equal((0.0, 20.0), (Number(site, "f2", "Canvas.Left"), Number(site, "f2", "Canvas.Top")));
-            Assert.Equal((0.0, 20.0, 100.0), (Number(site, "f3", "Canvas.Left"), Number(site, "f3", "Canvas.Top"), Number(site, "f3", "Width")));
-            Assert.Equal(20.0, site.Value("f", "Height"));
+            // f2 starts the second row, 10 high, so f3 wraps below it; the last row counts in the height.
+            Assert.Equal((0.0, 30.0, 100.0), (Number(site, "f3", "Canvas.Left"), Number(site, "f3", "Canvas.Top"), Number(site, "f3", "Width")));
+            Assert.Equal(40.0, site.Value("f", "Height"));
         }
 
         [Fact]

@@ -96,6 +96,12 @@ namespace Tests
             Assert.Equal(200.0, container.ScrollY);
             site.Run("click b", "click b");
             Assert.Equal(300.0, container.ScrollY);
+
+            // Content 140 in a 100 viewport: under half a page to scroll, so no page to flip to.
+            var fit = NewContainer(site, "fit", 140, new ComposedScroller { Scrollers = new IScroller[] {
+                new HorizontalPageFlipScroller { RightButton = NewButton(site, "r2") }, new VerticalPageFlipScroller { BottomButton = NewButton(site, "b2") } } });
+            site.Run("click r2", "click b2");
+            Assert.Equal((0.0, 0.0), (fit.ScrollX, fit.ScrollY));
         }
 
         [Fact]

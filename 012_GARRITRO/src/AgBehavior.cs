@@ -268,16 +268,15 @@ namespace GARRITRO
         }
 
         /// <summary>
-        /// Adds a counter to a fixed prefix and recurses past any name FindName resolves without
-        /// throwing; a name is kept only once the lookup throws.
+        /// Adds a counter to a fixed prefix and recurses past any name FindName resolves; a name is
+        /// kept once the lookup throws or returns null.
         /// </summary>
         public static String GenerateName(SilverlightControl plugin)
         {
             String generatedName = "__sct_generated_" + ++s_lastGenerated;
             try
             {
-                plugin.Content.FindName(generatedName);
-                return GenerateName(plugin);
+                return (plugin.Content.FindName(generatedName) == null) ? generatedName : GenerateName(plugin);
             }
             catch
             {

@@ -538,6 +538,10 @@ namespace GARRITRO
 
         protected virtual void OnMouseUp(object sender, System.Silverlight.Presentation.MouseEventArgs args) {
             Sys.Debug.Trace("Up");
+            // A release without a press on the button is no click.
+            if (!m_isMouseDown) {
+                return;
+            }
             Element.ReleaseMouseCapture();
 
             // A click is raised only if the release happens inside; releasing outside cancels it.

@@ -122,10 +122,10 @@ public class FlowPanel : AgLayoutManager {
                             child.Width = Width;
                         }
                         // On wrap the child starts the new row at x 0, and x becomes its width.
-                        // Its height is not added to rowHeight.
+                        // Its height starts the new row's height.
                         if (x + child.Width > Width) {
                             y += rowHeight;
-                            rowHeight = 0;
+                            rowHeight = child.Height;
                             child.Left = 0;
                             child.Top = y;
                             x = child.Width;
@@ -159,7 +159,7 @@ public class FlowPanel : AgLayoutManager {
                         if (x + w > Width)
                         {
                             y += rowHeight;
-                            rowHeight = 0;
+                            rowHeight = h;
                             item.SetValue("Canvas.Left", 0);
                             item.SetValue("Canvas.Top", y);
                             if (tb != null)

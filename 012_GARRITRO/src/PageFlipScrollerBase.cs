@@ -96,10 +96,16 @@ namespace GARRITRO
             {
                 if (m_leftButton != value)
                 {
+                    // The click handler moves from the button set before to the new one, if any.
+                    if (m_leftButton)
+                    {
+                        m_leftButton.remove_click(m_onLeftClick);
+                    }
                     m_leftButton = value;
-                    // The click handler is attached to the new button only; a button that was set
-                    // before keeps its handler.
-                    m_leftButton.add_click(m_onLeftClick);
+                    if (m_leftButton)
+                    {
+                        m_leftButton.add_click(m_onLeftClick);
+                    }
                 }
             }
         }
@@ -114,8 +120,15 @@ namespace GARRITRO
             {
                 if (m_rightButton != value)
                 {
+                    if (m_rightButton)
+                    {
+                        m_rightButton.remove_click(m_onRightClick);
+                    }
                     m_rightButton = value;
-                    m_rightButton.add_click(m_onRightClick);
+                    if (m_rightButton)
+                    {
+                        m_rightButton.add_click(m_onRightClick);
+                    }
                 }
             }
         }
@@ -175,7 +188,8 @@ namespace GARRITRO
                 maxScrollX = maxPage * width;
                 Double curPage = Math.Round((scrollXSave / width), MidpointRounding.AwayFromZero);
                 Double toMove = 0;
-                if (curPage <= 0)
+                // Page 0 goes to the second page only if there are pages to scroll.
+                if (curPage <= 0 && maxPage > 0)
                 {
                     toMove = width;
                 }

@@ -168,17 +168,20 @@ namespace GARRITRO
         }
     
         /// <summary>
-        /// One step runs at once, then repeats every TimeSpan ms until mouse up.
+        /// One step runs at once, then repeats every TimeSpan ms until mouse up. An interval left
+        /// running by a press whose release never arrived is cleared first.
         /// </summary>
         protected virtual void OnMinusMouseDown(Object sender, MouseEventArgs args)
         {
             OnMinusTick(null, null);
+            Type.InvokeMethod(null, "clearInterval", m_intervalID);
             m_intervalID = Type.InvokeMethod(null, "setInterval", new EventHandler(OnMinusTick), m_timeSpan);
         }
     
         protected virtual void OnPlusMouseDown(Object sender, MouseEventArgs args)
         {
             OnPlusTick(null, null);
+            Type.InvokeMethod(null, "clearInterval", m_intervalID);
             m_intervalID = Type.InvokeMethod(null, "setInterval", new EventHandler(OnPlusTick), m_timeSpan);
         }
     

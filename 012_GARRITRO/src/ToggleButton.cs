@@ -73,6 +73,10 @@ namespace GARRITRO
         /// </summary>
         protected override void OnMouseUp(object sender, System.Silverlight.Presentation.MouseEventArgs args) {
             Sys.Debug.Trace("Up");
+            // A release without a press on the button is no click.
+            if (!IsMouseDown) {
+                return;
+            }
             Element.ReleaseMouseCapture();
 
             if (IsMouseInner) {

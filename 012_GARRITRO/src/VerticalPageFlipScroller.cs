@@ -25,12 +25,16 @@ namespace GARRITRO {
                 return m_topButton;
             }
 
-            // Subscribes the top-click handler to the new button only; a previously assigned
-            // button stays subscribed. Assigning null throws when add_click is called.
+            // Moves the top-click handler from a previously assigned button to the new one, if any.
             set {
                 if (m_topButton != value) {
+                    if (m_topButton != null) {
+                        m_topButton.remove_click(m_onTopClick);
+                    }
                     m_topButton = value;
-                    m_topButton.add_click(m_onTopClick);
+                    if (m_topButton != null) {
+                        m_topButton.add_click(m_onTopClick);
+                    }
                 }
             }
         }
@@ -42,8 +46,13 @@ namespace GARRITRO {
 
             set {
                 if (m_bottomButton != value) {
+                    if (m_bottomButton != null) {
+                        m_bottomButton.remove_click(m_onBottomClick);
+                    }
                     m_bottomButton = value;
-                    m_bottomButton.add_click(m_onBottomClick);
+                    if (m_bottomButton != null) {
+                        m_bottomButton.add_click(m_onBottomClick);
+                    }
                 }
             }
         }
@@ -106,7 +115,8 @@ namespace GARRITRO {
                 double roundCount = (int)System.Math.Round(y / viewportHeight, System.MidpointRounding.AwayFromZero);
 
                 var target = 0.0;
-                if (roundCount <= 0) {
+                // Index 0 goes to the second page only if there are pages to scroll.
+                if (roundCount <= 0 && pageCount > 0) {
                     target = viewportHeight;
                 } else if (roundCount >= pageCount) {
                     // At or past the last page, the target is clamped to the rounded scrollable
