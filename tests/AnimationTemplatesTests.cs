@@ -6,7 +6,7 @@ namespace Tests
 {
     public class AnimationTemplatesTests
     {
-        private const string PagePath = "004_02AnimationTemplates/src/Default.aspx";
+        private const string PagePath = "_02_AnimationTemplates/Default.aspx";
 
         private static object Text(Site site, string name) => site.Value(name, "Text");
 

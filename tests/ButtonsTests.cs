@@ -12,7 +12,7 @@ namespace Tests
         [Fact]
         public void ButtonsPageAlertsOnClickAndPlaysItsStoryboards()
         {
-            var site = new Site("003_01Buttons/src/Default.aspx");
+            var site = new Site("_01_Buttons/Default.aspx");
 
             Assert.Equal("alert: Ok\nalert: Cancel\n", site.Run("click buttonOk", "click buttonCancel").Replace("\r", ""));
             Assert.Equal("#FF00BFFF", FillColor(site, "buttonOk_rect"));
@@ -50,7 +50,7 @@ namespace Tests
         [Fact]
         public void AnimationNameChangedAfterInitializeIsLookedUpAtOnce()
         {
-            var site = new Site("003_01Buttons/src/Default.aspx");
+            var site = new Site("_01_Buttons/Default.aspx");
             var button = NewButton(site, "probe");
 
             button.MouseEnterAnimName = "buttonCancel_mouseDown";
@@ -66,7 +66,7 @@ namespace Tests
         [Fact]
         public void TemplatesGetTheElementsNameAndAFreshStoryboardName()
         {
-            var site = new Site("003_01Buttons/src/Default.aspx");
+            var site = new Site("_01_Buttons/Default.aspx");
             const string template = "<Storyboard xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml' x:Name='$name$'>"
                 + "<DoubleAnimationUsingKeyFrames Storyboard.TargetName='$targetname$_part' Storyboard.TargetProperty='(UIElement.Opacity)'>"
                 + "<SplineDoubleKeyFrame KeyTime='00:00:00.2' Value='1' /></DoubleAnimationUsingKeyFrames>"
@@ -90,7 +90,7 @@ namespace Tests
         [Fact]
         public void DisposedButtonNoLongerClicksAndFreesItsElement()
         {
-            var site = new Site("003_01Buttons/src/Default.aspx");
+            var site = new Site("_01_Buttons/Default.aspx");
             var button = NewButton(site, "probe");
             int clicks = 0;
             button.add_click((sender, args) => clicks++);

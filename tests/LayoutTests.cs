@@ -7,7 +7,7 @@ namespace Tests
 {
     public class LayoutTests
     {
-        private const string PagePath = "001_03layout/src/Default.aspx";
+        private const string PagePath = "_03_layout/Default.aspx";
 
         private static double Number(Site site, string name, string property) => (double)site.Value(name, property);
 

@@ -7,7 +7,7 @@ namespace Tests
 {
     public class SampleWebSiteTests
     {
-        private const string DefaultPage = "002_SilverlightControlToolkitSampleW/src/_Default.aspx";
+        private const string DefaultPage = "SilverlightControlToolkit.SampleWebSite/_Default.aspx";
 
         private static double Number(Site site, string name, string property) => (double)site.Value(name, property);
 
@@ -46,7 +46,7 @@ namespace Tests
         [Fact]
         public void ScrollingPageFlipsPagesOnBothAxes()
         {
-            var site = new Site("002_SilverlightControlToolkitSampleW/src/Scrolling.aspx");
+            var site = new Site("SilverlightControlToolkit.SampleWebSite/Scrolling.aspx");
             var box = (TranslateTransform)((UIElement)site.Find("Content").GetParent()).RenderTransform;
 
             site.Run("click Right", "click Bottom");
@@ -66,7 +66,7 @@ namespace Tests
         [Fact]
         public void FlipsStayWithinContentThatFitsAndALostReleaseLeavesNoRepeat()
         {
-            var site = new Site("002_SilverlightControlToolkitSampleW/src/Scrolling.aspx");
+            var site = new Site("SilverlightControlToolkit.SampleWebSite/Scrolling.aspx");
             var bar = new Toolkit.HorizontalScrollBar { PlusBtn = NewButton(site, "plus") };
             var flips = new Toolkit.IScroller[] {
                 new Toolkit.HorizontalPageFlipScroller { RightButton = NewButton(site, "r") },

@@ -7,7 +7,7 @@ namespace Tests
 {
     public class ScrollingTests
     {
-        private const string PagePath = "005_04Scrolling/src/Default.aspx";
+        private const string PagePath = "_04_Scrolling/Default.aspx";
 
         /// <summary>The scroll on one axis: the negated translation of the box that the container made around the content.</summary>
         private static double Scroll(Site site, string axis) =>

@@ -111,7 +111,7 @@ namespace WebServer
             var prefix = "http://127.0.0.1:" + port + "/";
             listener.Prefixes.Add(prefix);
             listener.Start();
-            foreach (var page in Directory.GetFiles(root, "*.aspx", SearchOption.AllDirectories).Where(p => p.Contains("/src/")).OrderBy(p => p))
+            foreach (var page in Directory.GetFiles(root, "*.aspx", SearchOption.AllDirectories).OrderBy(p => p))
             {
                 Console.WriteLine(prefix + page.Substring(root.Length + 1).Replace('\\', '/'));
             }
