@@ -186,12 +186,11 @@ namespace GARRITRO
 				var valTop = child.GetNamedValue(Grid.MarginTop);
 				var valBottom = child.GetNamedValue(Grid.MarginBottom);
 
-				// The margins are, in order: num1 left, num2 right, num3 top, num4 bottom. A
-				// missing value counts as 0, and a missing alignment counts as Stretch.
-				var num1 = 0.0;
-				var num2 = 0.0;
-				var num3 = 0.0;
-				var num4 = 0.0;
+				// A missing margin counts as 0, and a missing alignment counts as Stretch.
+				var marginLeft = 0.0;
+				var marginRight = 0.0;
+				var marginTop = 0.0;
+				var marginBottom = 0.0;
 				var vertical = GARRITRO.VerticalAlignment.Stretch;
 				var horizontal = GARRITRO.HorizontalAlignment.Stretch;
 
@@ -207,33 +206,33 @@ namespace GARRITRO
 
 				if (valLeft != null)
 				{
-					num1 = (double)valLeft;
+					marginLeft = (double)valLeft;
 				}
 
 				if (valRight != null)
 				{
-					num2 = (double)valRight;
+					marginRight = (double)valRight;
 				}
 
 				if (valTop != null)
 				{
-					num3 = (double)valTop;
+					marginTop = (double)valTop;
 				}
 
 				if (valBottom != null)
 				{
-					num4 = (double)valBottom;
+					marginBottom = (double)valBottom;
 				}
 
 				switch (horizontal)
 				{
 					case GARRITRO.HorizontalAlignment.Stretch:
 						{
-							child.Left = num1;
+							child.Left = marginLeft;
 							// Stretch sets the child's width from the margins. For example, a grid
 							// width of 500 with margins 10 and 20 gives a width of 470. Margins
 							// wider than the grid produce a negative width.
-							child.Width = this.Width - (num1 + num2);
+							child.Width = this.Width - (marginLeft + marginRight);
 							break;
 						}
 
@@ -242,24 +241,21 @@ namespace GARRITRO
 							// Center offsets the centred position by the difference of the
 							// margins. For example, with widths 500 and 100 and margins 10 and 30,
 							// the left edge is 200 - 20 = 180.
-							var num5 = num1 - num2;
-							var dLeft = ((this.Width - child.Width) / 2) + num5;
-							child.Left = dLeft;
+							child.Left = ((this.Width - child.Width) / 2) + (marginLeft - marginRight);
 							break;
 						}
 
 					case GARRITRO.HorizontalAlignment.Left:
 						{
-							child.Left = num1;
+							child.Left = marginLeft;
 							break;
 						}
 
 					case GARRITRO.HorizontalAlignment.Right:
 						{
 							// Right alignment keeps the child's own width and places its right
-							// edge num2 in from the grid's right edge.
-							var dLeft = this.Width - (child.Width + num2);
-							child.Left = dLeft;
+							// edge marginRight in from the grid's right edge.
+							child.Left = this.Width - (child.Width + marginRight);
 							break;
 						}
 				}
@@ -268,31 +264,28 @@ namespace GARRITRO
 				{
 					case GARRITRO.VerticalAlignment.Stretch:
 						{
-							child.Top = num3;
+							child.Top = marginTop;
 							// Stretch sets the child's height from the top and bottom margins, the
 							// same way as horizontal Stretch.
-							child.Height = this.Height - (num3 + num4);
+							child.Height = this.Height - (marginTop + marginBottom);
 							break;
 						}
 
 					case GARRITRO.VerticalAlignment.Center:
 						{
-							var num6 = num3 - num4;
-							var dTop = ((this.Height - child.Height) / 2) + num6;
-							child.Top = dTop;
+							child.Top = ((this.Height - child.Height) / 2) + (marginTop - marginBottom);
 							break;
 						}
 
 					case GARRITRO.VerticalAlignment.Top:
 						{
-							child.Top = num3;
+							child.Top = marginTop;
 							break;
 						}
 
 					case GARRITRO.VerticalAlignment.Bottom:
 						{
-							var dTop = this.Height - (child.Height + num4);
-							child.Top = dTop;
+							child.Top = this.Height - (child.Height + marginBottom);
 							break;
 						}
 				}
