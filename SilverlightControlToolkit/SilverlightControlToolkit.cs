@@ -13,10 +13,10 @@ namespace SilverlightControlToolkit
 
         protected void RaiseEvent(string name)
         {
-            Sys.EventHandler handler = (Sys.EventHandler)(object)Events.GetHandler(name);
+            Sys.EventHandler handler = (Sys.EventHandler)Events.GetHandler(name);
             if (handler != null)
             {
-                handler.Invoke((object)this, Sys.EventArgs.Empty);
+                handler.Invoke(this, Sys.EventArgs.Empty);
             }
         }
 
@@ -39,25 +39,25 @@ namespace SilverlightControlToolkit
 
         protected virtual void OnNamedValueChanged(string name, object oldValue, object newValue)
         {
-            NamedValueChangedEventHandler handler = (NamedValueChangedEventHandler)(object)Events.GetHandler("namedValueChanged");
+            NamedValueChangedEventHandler handler = (NamedValueChangedEventHandler)Events.GetHandler("namedValueChanged");
             if (handler != null)
             {
                 NamedValueChangedEventArgs args = new NamedValueChangedEventArgs();
                 args.Name = name;
                 args.OldValue = oldValue;
                 args.NewValue = newValue;
-                handler.Invoke((object)this, args);
+                handler.Invoke(this, args);
             }
         }
 
         public void add_namedValueChanged(NamedValueChangedEventHandler handler)
         {
-            Events.AddHandler("namedValueChanged", (System.Delegate)handler);
+            Events.AddHandler("namedValueChanged", handler);
         }
 
         public void remove_namedValueChanged(NamedValueChangedEventHandler handler)
         {
-            Events.RemoveHandler("namedValueChanged", (System.Delegate)handler);
+            Events.RemoveHandler("namedValueChanged", handler);
         }
 
         public System.Silverlight.SilverlightControl Plugin
@@ -102,7 +102,7 @@ namespace SilverlightControlToolkit
                 // property access throws, and the declared Width is used instead.
                 try
                 {
-                    System.Silverlight.Presentation.TextBlock textBlock = (System.Silverlight.Presentation.TextBlock)(object)Element;
+                    System.Silverlight.Presentation.TextBlock textBlock = (System.Silverlight.Presentation.TextBlock)Element;
                     return textBlock.ActualWidth;
                 }
                 catch
@@ -123,32 +123,32 @@ namespace SilverlightControlToolkit
 
         protected virtual void OnWidthChanged()
         {
-            Sys.EventHandler handler = (Sys.EventHandler)(object)Events.GetHandler("widthChanged");
+            Sys.EventHandler handler = (Sys.EventHandler)Events.GetHandler("widthChanged");
             if (handler != null)
             {
-                handler.Invoke((object)this, Sys.EventArgs.Empty);
+                handler.Invoke(this, Sys.EventArgs.Empty);
             }
         }
 
         public void add_widthChanged(Sys.EventHandler handler)
         {
-            Events.AddHandler("widthChanged", (System.Delegate)handler);
+            Events.AddHandler("widthChanged", handler);
         }
 
         public void remove_widthChanged(Sys.EventHandler handler)
         {
-            Events.RemoveHandler("widthChanged", (System.Delegate)handler);
+            Events.RemoveHandler("widthChanged", handler);
         }
 
         public double Left
         {
             get
             {
-                return (double)(object)((System.Silverlight.DependencyObject)Element).GetValue("Canvas.Left");
+                return (double)Element.GetValue("Canvas.Left");
             }
             set
             {
-                ((System.Silverlight.DependencyObject)Element).SetValue("Canvas.Left", (object)value);
+                Element.SetValue("Canvas.Left", value);
             }
         }
 
@@ -156,11 +156,11 @@ namespace SilverlightControlToolkit
         {
             get
             {
-                return (double)(object)((System.Silverlight.DependencyObject)Element).GetValue("Canvas.Top");
+                return (double)Element.GetValue("Canvas.Top");
             }
             set
             {
-                ((System.Silverlight.DependencyObject)Element).SetValue("Canvas.Top", (object)value);
+                Element.SetValue("Canvas.Top", value);
             }
         }
 
@@ -170,7 +170,7 @@ namespace SilverlightControlToolkit
             {
                 try
                 {
-                    System.Silverlight.Presentation.TextBlock textBlock = (System.Silverlight.Presentation.TextBlock)(object)Element;
+                    System.Silverlight.Presentation.TextBlock textBlock = (System.Silverlight.Presentation.TextBlock)Element;
                     return textBlock.ActualHeight;
                 }
                 catch
@@ -190,21 +190,21 @@ namespace SilverlightControlToolkit
 
         protected virtual void OnHeightChanged()
         {
-            Sys.EventHandler handler = (Sys.EventHandler)(object)Events.GetHandler("heightChanged");
+            Sys.EventHandler handler = (Sys.EventHandler)Events.GetHandler("heightChanged");
             if (handler != null)
             {
-                handler.Invoke((object)this, Sys.EventArgs.Empty);
+                handler.Invoke(this, Sys.EventArgs.Empty);
             }
         }
 
         public void add_heightChanged(Sys.EventHandler handler)
         {
-            Events.AddHandler("heightChanged", (System.Delegate)handler);
+            Events.AddHandler("heightChanged", handler);
         }
 
         public void remove_heightChanged(Sys.EventHandler handler)
         {
-            Events.RemoveHandler("heightChanged", (System.Delegate)handler);
+            Events.RemoveHandler("heightChanged", handler);
         }
 
         /// <summary>
@@ -269,7 +269,7 @@ namespace SilverlightControlToolkit
             }
             try
             {
-                m_element = (System.Silverlight.Presentation.UIElement)(object)Plugin.Content.FindName(m_elementName);
+                m_element = (System.Silverlight.Presentation.UIElement)Plugin.Content.FindName(m_elementName);
             }
             catch
             {
@@ -336,7 +336,7 @@ namespace SilverlightControlToolkit
         {
             get
             {
-                return (System.Silverlight.Presentation.Canvas)(object)Element;
+                return (System.Silverlight.Presentation.Canvas)Element;
             }
         }
 
@@ -446,42 +446,42 @@ namespace SilverlightControlToolkit
 
         public void add_scrollXChanged(Sys.EventHandler handler)
         {
-            Events.AddHandler("scrollXChanged", (System.Delegate)handler);
+            Events.AddHandler("scrollXChanged", handler);
         }
 
         public void add_scrollYChanged(Sys.EventHandler handler)
         {
-            Events.AddHandler("scrollYChanged", (System.Delegate)handler);
+            Events.AddHandler("scrollYChanged", handler);
         }
 
         public void add_maxScrollXChanged(Sys.EventHandler handler)
         {
-            Events.AddHandler("maxScrollXChanged", (System.Delegate)handler);
+            Events.AddHandler("maxScrollXChanged", handler);
         }
 
         public void add_maxScrollYChanged(Sys.EventHandler handler)
         {
-            Events.AddHandler("maxScrollYChanged", (System.Delegate)handler);
+            Events.AddHandler("maxScrollYChanged", handler);
         }
 
         public void remove_scrollXChanged(Sys.EventHandler handler)
         {
-            Events.RemoveHandler("scrollXChanged", (System.Delegate)handler);
+            Events.RemoveHandler("scrollXChanged", handler);
         }
 
         public void remove_scrollYChanged(Sys.EventHandler handler)
         {
-            Events.RemoveHandler("scrollYChanged", (System.Delegate)handler);
+            Events.RemoveHandler("scrollYChanged", handler);
         }
 
         public void remove_maxScrollXChanged(Sys.EventHandler handler)
         {
-            Events.RemoveHandler("maxScrollXChanged", (System.Delegate)handler);
+            Events.RemoveHandler("maxScrollXChanged", handler);
         }
 
         public void remove_maxScrollYChanged(Sys.EventHandler handler)
         {
-            Events.RemoveHandler("maxScrollYChanged", (System.Delegate)handler);
+            Events.RemoveHandler("maxScrollYChanged", handler);
         }
 
         /// <summary>
@@ -507,13 +507,13 @@ namespace SilverlightControlToolkit
                 throw System.Exception.InvalidOperation("Xaml element attached to this behavior must be a Canvas");
             }
 
-            ((System.Silverlight.Presentation.Canvas)(object)m_content.Element.GetParent()).Children.Remove(m_content.Element);
+            ((System.Silverlight.Presentation.Canvas)m_content.Element.GetParent()).Children.Remove(m_content.Element);
 
             string contentBoxName = GenerateName(Plugin);
 
             System.Silverlight.Presentation.Canvas contentBox = System.Silverlight.Presentation.UIFactory.CreateCanvas(Plugin.Content.Root, contentBoxName, false);
 
-            Container.Children.Add((System.Silverlight.Presentation.UIElement)contentBox);
+            Container.Children.Add(contentBox);
             contentBox.Children.Add(m_content.Element);
 
             m_contentBox = new Translatable();
@@ -659,21 +659,20 @@ namespace SilverlightControlToolkit
         protected DBounds GetItemBounds(int index)
         {
             System.Silverlight.Presentation.UIElement uEl = m_underlyingCanvas.Children.GetItem(index);
-            string name = ((System.Silverlight.DependencyObject)uEl).Name;
-            AgBehavior elem = (AgBehavior)(object)Sys.Application.FindComponent(name);
+            AgBehavior behavior = (AgBehavior)Sys.Application.FindComponent(uEl.Name);
             DBounds r = new DBounds();
-            if ((object)elem != null)
+            if (behavior != null)
             {
-                r.Width = elem.Width;
-                r.Height = elem.Height;
-                r.Left = elem.Left;
-                r.Top = elem.Top;
+                r.Width = behavior.Width;
+                r.Height = behavior.Height;
+                r.Left = behavior.Left;
+                r.Top = behavior.Top;
             }
             else
             {
                 try
                 {
-                    System.Silverlight.Presentation.TextBlock textBlock = (System.Silverlight.Presentation.TextBlock)(object)uEl;
+                    System.Silverlight.Presentation.TextBlock textBlock = (System.Silverlight.Presentation.TextBlock)uEl;
                     r.Width = textBlock.ActualWidth;
                     r.Height = textBlock.ActualHeight;
                 }
@@ -682,8 +681,8 @@ namespace SilverlightControlToolkit
                     r.Width = uEl.Width;
                     r.Height = uEl.Height;
                 }
-                r.Left = (double)(object)((System.Silverlight.DependencyObject)uEl).GetValue("Canvas.Left");
-                r.Top = (double)(object)((System.Silverlight.DependencyObject)uEl).GetValue("Canvas.Top");
+                r.Left = (double)uEl.GetValue("Canvas.Left");
+                r.Top = (double)uEl.GetValue("Canvas.Top");
             }
             return r;
         }
@@ -710,7 +709,7 @@ namespace SilverlightControlToolkit
             base.OnUIElementAdded(item);
             if (IsInitialized)
             {
-                AgBehavior behavior = (AgBehavior)(object)Sys.Application.FindComponent(((System.Silverlight.DependencyObject)item).Name);
+                AgBehavior behavior = (AgBehavior)Sys.Application.FindComponent(item.Name);
 
                 if (behavior == null)
                 {
@@ -728,7 +727,7 @@ namespace SilverlightControlToolkit
             base.OnUIElementRemoved(item);
             if (IsInitialized)
             {
-                AgBehavior behavior = (AgBehavior)(object)Sys.Application.FindComponent(((System.Silverlight.DependencyObject)item).Name);
+                AgBehavior behavior = (AgBehavior)Sys.Application.FindComponent(item.Name);
 
                 if (behavior == null)
                 {
@@ -769,7 +768,7 @@ namespace SilverlightControlToolkit
             // Initialize throws. The same rule is enforced in the add, remove and layout paths.
             for (int i = 0; i < UnderlyingCanvas.Children.Count; i++)
             {
-                AgBehavior behavior = (AgBehavior)(object)Sys.Application.FindComponent(((System.Silverlight.DependencyObject)UnderlyingCanvas.Children.GetItem(i)).Name);
+                AgBehavior behavior = (AgBehavior)Sys.Application.FindComponent(UnderlyingCanvas.Children.GetItem(i).Name);
 
                 if (behavior == null)
                 {
@@ -813,7 +812,7 @@ namespace SilverlightControlToolkit
                 for (int i = 0; i < UnderlyingCanvas.Children.Count; i++)
                 {
                     System.Silverlight.Presentation.UIElement uEl = UnderlyingCanvas.Children.GetItem(i);
-                    AgBehavior child = (AgBehavior)(object)Sys.Application.FindComponent(((System.Silverlight.DependencyObject)uEl).Name);
+                    AgBehavior child = (AgBehavior)Sys.Application.FindComponent(uEl.Name);
 
                     if (child == null)
                     {
@@ -886,9 +885,7 @@ namespace SilverlightControlToolkit
                     case SilverlightControlToolkit.HorizontalAlignment.Center:
                         // Center adds the margin difference as an offset. Example: grid 400, child
                         // 100, left 20, right 0 gives (400-100)/2+20 = 170.
-                        double mw = (left - right);
-                        double x = ((Width - child.Width) / 2) + mw;
-                        child.Left = x;
+                        child.Left = ((Width - child.Width) / 2) + (left - right);
                         break;
                     case SilverlightControlToolkit.HorizontalAlignment.Left:
                         child.Left = left;
@@ -896,8 +893,7 @@ namespace SilverlightControlToolkit
                     case SilverlightControlToolkit.HorizontalAlignment.Right:
                         // Right alignment keeps the right margin. Example: grid 400, child 100,
                         // right 10 gives Left 290.
-                        double x2 = Width - (child.Width + right);
-                        child.Left = x2;
+                        child.Left = Width - (child.Width + right);
                         break;
                 }
 
@@ -908,16 +904,13 @@ namespace SilverlightControlToolkit
                         child.Height = Height - (top + bottom);
                         break;
                     case SilverlightControlToolkit.VerticalAlignment.Center:
-                        double mH = (top - bottom);
-                        double y = ((Height - child.Height) / 2) + mH;
-                        child.Top = y;
+                        child.Top = ((Height - child.Height) / 2) + (top - bottom);
                         break;
                     case SilverlightControlToolkit.VerticalAlignment.Top:
                         child.Top = top;
                         break;
                     case SilverlightControlToolkit.VerticalAlignment.Bottom:
-                        double y2 = Height - (child.Height + bottom);
-                        child.Top = y2;
+                        child.Top = Height - (child.Height + bottom);
                         break;
                 }
             }
@@ -934,7 +927,7 @@ namespace SilverlightControlToolkit
             }
             set
             {
-                if ((object)m_scrollContainer != (object)value)
+                if (m_scrollContainer != value)
                 {
                     m_scrollContainer = value;
                 }
@@ -974,13 +967,12 @@ namespace SilverlightControlToolkit
             // moves to the new value over 0.3 seconds, and only Value is changed per click.
             string animXaml = "<Storyboard xmlns:x=\"http://schemas.microsoft.com/winfx/2006/xaml\" x:Name=\"" + storyboardName + "\"><DoubleAnimationUsingKeyFrames BeginTime=\"00:00:00\" Storyboard.TargetName=\"" + m_scrollContainer.ContentBoxName + "\" Storyboard.TargetProperty=\"(UIElement.RenderTransform).(TranslateTransform." + TranslateAxis + ")\"><SplineDoubleKeyFrame x:Name=\"" + doubleKeyName + "\" KeyTime=\"00:00:00.3000000\" Value=\"0\"/></DoubleAnimationUsingKeyFrames></Storyboard>";
 
-            System.Silverlight.DependencyObject obj = m_scrollContainer.Plugin.Content.CreateFromXaml(animXaml);
             // The storyboard has to be added to the root's Resources before FindName can resolve
             // it or its key frame.
-            m_scrollContainer.Plugin.Content.Root.Resources.Add((object)obj);
+            m_scrollContainer.Plugin.Content.Root.Resources.Add(m_scrollContainer.Plugin.Content.CreateFromXaml(animXaml));
 
-            m_pageFlipperAnim = (System.Silverlight.Presentation.Animation.Storyboard)(object)m_scrollContainer.Plugin.Content.FindName(storyboardName);
-            m_doubleKey = (System.Silverlight.Presentation.Animation.SplineDoubleKeyFrame)(object)m_scrollContainer.Plugin.Content.FindName(doubleKeyName);
+            m_pageFlipperAnim = (System.Silverlight.Presentation.Animation.Storyboard)m_scrollContainer.Plugin.Content.FindName(storyboardName);
+            m_doubleKey = (System.Silverlight.Presentation.Animation.SplineDoubleKeyFrame)m_scrollContainer.Plugin.Content.FindName(doubleKeyName);
         }
 
         private System.Silverlight.Presentation.Animation.Storyboard m_pageFlipperAnim;
@@ -1009,7 +1001,7 @@ namespace SilverlightControlToolkit
             }
             set
             {
-                if ((object)m_topButton != (object)value)
+                if (m_topButton != value)
                 {
                     if (m_topButton != null)
                     {
@@ -1032,7 +1024,7 @@ namespace SilverlightControlToolkit
             }
             set
             {
-                if ((object)m_bottomButton != (object)value)
+                if (m_bottomButton != value)
                 {
                     if (m_bottomButton != null)
                     {
@@ -1058,13 +1050,13 @@ namespace SilverlightControlToolkit
                 // nPages is MaxScrollY divided by the viewport height, rounded to a whole page
                 // count. Example: MaxScrollY 620 and Height 300 give 2.07, which rounds to 2
                 // pages.
-                double nPages = (int)System.Math.Round((double)(maxScroll / h), System.MidpointRounding.AwayFromZero);
+                double nPages = (int)System.Math.Round(maxScroll / h, System.MidpointRounding.AwayFromZero);
                 // maxScroll is snapped to whole pages, so with the example above it becomes 600
                 // rather than 620. The last-page target below is computed from this snapped value.
-                maxScroll = (double)(nPages * h);
+                maxScroll = nPages * h;
                 // page is the current page index: ScrollY over Height, rounded to the nearest
                 // whole number. Example: ScrollY 280 with Height 300 counts as page 1.
-                double page = (int)System.Math.Round((double)(pos / h), System.MidpointRounding.AwayFromZero);
+                double page = (int)System.Math.Round(pos / h, System.MidpointRounding.AwayFromZero);
                 double moveTo = 0.0;
 
                 // On page 0 or above, the target stays at the top. From the last page or beyond,
@@ -1103,9 +1095,9 @@ namespace SilverlightControlToolkit
                 double h = ScrollContainer.Height;
 
                 double maxScroll = ScrollContainer.MaxScrollY;
-                double nPages = (int)System.Math.Round((double)(maxScroll / h), System.MidpointRounding.AwayFromZero);
-                maxScroll = (double)(nPages * h);
-                double page = (int)System.Math.Round((double)(pos / h), System.MidpointRounding.AwayFromZero);
+                double nPages = (int)System.Math.Round(maxScroll / h, System.MidpointRounding.AwayFromZero);
+                maxScroll = nPages * h;
+                double page = (int)System.Math.Round(pos / h, System.MidpointRounding.AwayFromZero);
                 double moveTo = 0.0;
 
                 // From page 0 the target is the second page, if there are pages to scroll. From the
@@ -1179,14 +1171,14 @@ namespace SilverlightControlToolkit
             {
                 if (m_minusBtn != null)
                 {
-                    m_minusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, (object)m_onMinusDown);
-                    m_minusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, (object)m_onMinusUp);
+                    m_minusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, m_onMinusDown);
+                    m_minusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, m_onMinusUp);
                 }
                 m_minusBtn = value;
                 if (m_minusBtn != null)
                 {
-                    m_minusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, (System.Delegate)m_onMinusDown);
-                    m_minusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, (System.Delegate)m_onMinusUp);
+                    m_minusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, m_onMinusDown);
+                    m_minusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, m_onMinusUp);
                 }
             }
         }
@@ -1201,14 +1193,14 @@ namespace SilverlightControlToolkit
             {
                 if (m_plusBtn != null)
                 {
-                    m_plusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, (object)m_onPlusDown);
-                    m_plusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, (object)m_onPlusUp);
+                    m_plusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, m_onPlusDown);
+                    m_plusBtn.Element.RemoveEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, m_onPlusUp);
                 }
                 m_plusBtn = value;
                 if (m_plusBtn != null)
                 {
-                    m_plusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, (System.Delegate)m_onPlusDown);
-                    m_plusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, (System.Delegate)m_onPlusUp);
+                    m_plusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonDown, m_onPlusDown);
+                    m_plusBtn.Element.AddEventListener(System.Silverlight.Presentation.InputEvent.MouseLeftButtonUp, m_onPlusUp);
                 }
             }
         }
@@ -1219,27 +1211,27 @@ namespace SilverlightControlToolkit
             // window.setInterval until the button is released. An interval left running by a press
             // whose release never arrived is cleared first.
             OnMinusTick(null, null);
-            System.Type.InvokeMethod((System.Type)null, "clearInterval", new object[] { m_intervalID });
-            m_intervalID = (object)System.Type.InvokeMethod((System.Type)null, "setInterval", new object[] { new Sys.EventHandler(OnMinusTick), m_timeSpan });
+            System.Type.InvokeMethod(null, "clearInterval", m_intervalID);
+            m_intervalID = System.Type.InvokeMethod(null, "setInterval", new Sys.EventHandler(OnMinusTick), m_timeSpan);
         }
 
         protected virtual void OnPlusMouseDown(object sender, System.Silverlight.Presentation.MouseEventArgs args)
         {
             OnPlusTick(null, null);
-            System.Type.InvokeMethod((System.Type)null, "clearInterval", new object[] { m_intervalID });
-            m_intervalID = (object)System.Type.InvokeMethod((System.Type)null, "setInterval", new object[] { new Sys.EventHandler(OnPlusTick), m_timeSpan });
+            System.Type.InvokeMethod(null, "clearInterval", m_intervalID);
+            m_intervalID = System.Type.InvokeMethod(null, "setInterval", new Sys.EventHandler(OnPlusTick), m_timeSpan);
         }
 
         protected virtual void OnMinusMouseUp(object sender, System.Silverlight.Presentation.MouseEventArgs args)
         {
             // The result of clearInterval is stored back, which resets the handle. Only one
             // interval handle is kept, shared by both buttons.
-            m_intervalID = (object)System.Type.InvokeMethod((System.Type)null, "clearInterval", new object[] { m_intervalID });
+            m_intervalID = System.Type.InvokeMethod(null, "clearInterval", m_intervalID);
         }
 
         protected virtual void OnPlusMouseUp(object sender, System.Silverlight.Presentation.MouseEventArgs args)
         {
-            m_intervalID = (object)System.Type.InvokeMethod((System.Type)null, "clearInterval", new object[] { m_intervalID });
+            m_intervalID = System.Type.InvokeMethod(null, "clearInterval", m_intervalID);
         }
 
         private void OnPlusTick(object sender, Sys.EventArgs args)
@@ -1276,7 +1268,7 @@ namespace SilverlightControlToolkit
             }
             set
             {
-                if ((object)m_scrollContainer != (object)value)
+                if (m_scrollContainer != value)
                 {
                     m_scrollContainer = value;
                 }
