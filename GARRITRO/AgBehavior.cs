@@ -142,8 +142,7 @@ namespace GARRITRO
             {
                 try
                 {
-                    TextBlock asTextBlock = (TextBlock) Element;
-                    return asTextBlock.ActualWidth;
+                    return ((TextBlock) Element).ActualWidth;
                 }
                 catch
                 {
@@ -212,8 +211,7 @@ namespace GARRITRO
             {
                 try
                 {
-                    TextBlock asTextBlock = (TextBlock) Element;
-                    return asTextBlock.ActualHeight;
+                    return ((TextBlock) Element).ActualHeight;
                 }
                 catch
                 {
@@ -312,7 +310,7 @@ namespace GARRITRO
             if (uie == null)
             {
                 uie = new UIElementBehaviorEntry();
-                uie.Element = (UIElement) Element;
+                uie.Element = Element;
                 uie.Behavior = this;
                 ArrayList.Add(s_behaviors, uie);
             }
@@ -374,12 +372,11 @@ namespace GARRITRO
         /// </summary>
         public static UIElementBehaviorEntry GetBehaviorFor(UIElement elem)
         {
-            ArrayList list = s_behaviors;
-            for (int i = 0; i < list.Length; ++i)
+            for (int i = 0; i < s_behaviors.Length; ++i)
             {
-                if (((DependencyObject) ((UIElementBehaviorEntry) list[i]).Element).Equals(elem))
+                if (((UIElementBehaviorEntry) s_behaviors[i]).Element.Equals(elem))
                 {
-                    return (UIElementBehaviorEntry) list[i];
+                    return (UIElementBehaviorEntry) s_behaviors[i];
                 }
             }
             return null;

@@ -67,8 +67,7 @@ public class HorizontalScrollBar : ScrollBarBase
     protected override void OnBarContainerSet()
     {
         base.OnBarContainerSet();
-        MouseEventHandler onMouseMove = new MouseEventHandler(OnMouseMove);
-        BarContainer.Element.AddEventListener(InputEvent.MouseMove, onMouseMove);
+        BarContainer.Element.AddEventListener(InputEvent.MouseMove, new MouseEventHandler(OnMouseMove));
     }
 
     private void OnMouseMove(object sender, MouseEventArgs args)
@@ -81,18 +80,15 @@ public class HorizontalScrollBar : ScrollBarBase
         // Pointer position relative to the bar track, so deltas are in track units.
         double mouseX = args.GetPosition(BarContainer.Element).X;
         
-        double lastMouseX = m_lastMouseX;
         // The last position is tracked even when not dragging, so a drag starts from the current
         // pointer rather than jumping.
-        if (lastMouseX != mouseX)
+        if (m_lastMouseX != mouseX)
         {
             if (Bar.IsMouseDown)
             {
-                double ratio = m_barRatio;
                 // Track movement is scaled to content units: content 1000 wide over a 200 wide
                 // track gives ratio 5, so a 10 unit drag scrolls 50.
-                double scrollDiff = ratio * (mouseX - lastMouseX);
-                double newScroll = scrollDiff + ScrollContainer.ScrollX;
+                double newScroll = m_barRatio * (mouseX - m_lastMouseX) + ScrollContainer.ScrollX;
                 if (newScroll < 0)
                 {
                     newScroll = 0;

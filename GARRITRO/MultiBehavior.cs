@@ -30,8 +30,7 @@ namespace GARRITRO {
             // Events are re-raised in the order the behaviors were added. A duplicate added twice
             // receives the event twice.
             for (var i = 0; i < m_behaviors.Length; ++i) {
-                var behavior = (AgBehavior)m_behaviors[i];
-                behavior.RaiseEvent(name);        
+                ((AgBehavior)m_behaviors[i]).RaiseEvent(name);
             }
         }
     }

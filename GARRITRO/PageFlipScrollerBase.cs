@@ -49,8 +49,7 @@ namespace GARRITRO
                 m_scrollContainer.ContentBoxName + "\' Storyboard.TargetProperty=\'(UIElement.RenderTransform).(TranslateTransform." + 
                 TranslateAxis + ")\'><SplineDoubleKeyFrame x:Name=\'" + 
                 generatedKeyName + "\' KeyTime=\'00:00:00.3000000\' Value=\'0\'/></DoubleAnimationUsingKeyFrames></Storyboard>";
-		    DependencyObject newMarkup = m_scrollContainer.Plugin.Content.CreateFromXaml(anim);
-		    m_scrollContainer.Plugin.Content.Root.Resources.Add(newMarkup);
+		    m_scrollContainer.Plugin.Content.Root.Resources.Add(m_scrollContainer.Plugin.Content.CreateFromXaml(anim));
 		    m_pageFlipperAnim = (Storyboard) m_scrollContainer.Plugin.Content.FindName(generatedAnimationName);
 		    m_doubleKey = (SplineDoubleKeyFrame) m_scrollContainer.Plugin.Content.FindName(generatedKeyName);
         }
@@ -142,12 +141,11 @@ namespace GARRITRO
         {
             if (ScrollContainer)
             {
-                Double scrollXSave = ScrollContainer.ScrollX;
                 Double width = ScrollContainer.Width;
                 Double maxScrollX = ScrollContainer.MaxScrollX;
                 Double maxPage = Math.Round((maxScrollX / width), MidpointRounding.AwayFromZero);
                 maxScrollX = maxPage * width;
-                Double curPage = Math.Round((scrollXSave / width), MidpointRounding.AwayFromZero);
+                Double curPage = Math.Round((ScrollContainer.ScrollX / width), MidpointRounding.AwayFromZero);
                 Double toMove = 0;
                 if (curPage <= 0)
                 {
@@ -181,12 +179,11 @@ namespace GARRITRO
         {
             if (ScrollContainer)
             {
-                Double scrollXSave = ScrollContainer.ScrollX;
                 Double width = ScrollContainer.Width;
                 Double maxScrollX = ScrollContainer.MaxScrollX;
                 Double maxPage = Math.Round((maxScrollX / width), MidpointRounding.AwayFromZero);
                 maxScrollX = maxPage * width;
-                Double curPage = Math.Round((scrollXSave / width), MidpointRounding.AwayFromZero);
+                Double curPage = Math.Round((ScrollContainer.ScrollX / width), MidpointRounding.AwayFromZero);
                 Double toMove = 0;
                 // Page 0 goes to the second page only if there are pages to scroll.
                 if (curPage <= 0 && maxPage > 0)

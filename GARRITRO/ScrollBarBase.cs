@@ -315,8 +315,7 @@ namespace GARRITRO
         protected override void OnBarContainerSet()
         {
             base.OnBarContainerSet();
-            MouseEventHandler h = OnMouseMove;
-            BarContainer.Element.AddEventListener(InputEvent.MouseMove, h);
+            BarContainer.Element.AddEventListener(InputEvent.MouseMove, new MouseEventHandler(OnMouseMove));
         }
     
         void OnMouseMove(Object sender, MouseEventArgs args)
@@ -326,14 +325,11 @@ namespace GARRITRO
                 // Dragging moves content by the pointer's travel times the bar ratio. With ratio
                 // 4, a 3 unit drag scrolls 12, clamped to the range from 0 to MaxScrollY.
                 Double newMouseY = args.GetPosition(BarContainer.Element).Y;
-                Double saveMouseY = m_lastMouseY;
-                if (saveMouseY != newMouseY)
+                if (m_lastMouseY != newMouseY)
                 {
                     if (Bar.IsMouseDown)
                     {
-                        Double barRatio = m_barRatio;
-                        Double add = barRatio * (newMouseY - saveMouseY);
-                        Double newScroll = add + ScrollContainer.ScrollY;
+                        Double newScroll = m_barRatio * (newMouseY - m_lastMouseY) + ScrollContainer.ScrollY;
                         if (newScroll < 0)
                         {
                             newScroll = 0;

@@ -249,12 +249,12 @@ public class ScrollContainer : AgBehavior
     {
         // Both width and height changes of the container share one handler because either can
         // change the max scrolls.
-        EventHandler heightChanged = delegate(object sender, EventArgs args)
+        EventHandler sizeChanged = delegate(object sender, EventArgs args)
         {
             ComputeMaxScrolls();
         };
-        add_heightChanged(heightChanged);
-        add_widthChanged(heightChanged);
+        add_heightChanged(sizeChanged);
+        add_widthChanged(sizeChanged);
         Canvas currentElement = Element as Canvas;
         
         try
@@ -270,11 +270,9 @@ public class ScrollContainer : AgBehavior
                 
         // Content is detached from its original parent first, since an element can have only one
         // parent.
-        Canvas currentParent = (Canvas) m_content.Element.GetParent();
-        currentParent.Children.Remove(m_content.Element);
+        ((Canvas) m_content.Element.GetParent()).Children.Remove(m_content.Element);
         
-        string boxName = GenerateName(Plugin);
-        Canvas contentBox = UIFactory.CreateCanvas(Plugin.Content.Root, boxName, false);
+        Canvas contentBox = UIFactory.CreateCanvas(Plugin.Content.Root, GenerateName(Plugin), false);
         Container.Children.Add(contentBox);
         contentBox.Children.Add(m_content.Element);
         

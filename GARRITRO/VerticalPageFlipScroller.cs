@@ -63,7 +63,6 @@ namespace GARRITRO {
         /// </summary>
         private void OnTopClick(object sender, Sys.EventArgs args) {
             if (ScrollContainer != null) {
-                var y = ScrollContainer.ScrollY;
                 var viewportHeight = ScrollContainer.Height;
                 var scrollableHeight = ScrollContainer.MaxScrollY;
 
@@ -75,15 +74,15 @@ namespace GARRITRO {
 
                 // The current position is snapped to the nearest page index. For example, ScrollY
                 // 240 gives index 2, and the target becomes 100.
-                double roundCount = (int)System.Math.Round(y / viewportHeight, System.MidpointRounding.AwayFromZero);
+                double currentPage = (int)System.Math.Round(ScrollContainer.ScrollY / viewportHeight, System.MidpointRounding.AwayFromZero);
 
                 var target = 0.0;
-                if (roundCount <= 0) {
+                if (currentPage <= 0) {
                     target = 0.0;
-                } else if (roundCount >= pageCount) {
+                } else if (currentPage >= pageCount) {
                     target = scrollableHeight - viewportHeight;
                 } else {
-                    target = viewportHeight * (roundCount-1);
+                    target = viewportHeight * (currentPage-1);
                 }
 
                 // The animation is built on first use, so a click before any other setup still
@@ -105,25 +104,24 @@ namespace GARRITRO {
         /// </summary>
         private void OnBottomClick(object sender, Sys.EventArgs args) {
             if (ScrollContainer != null) {
-                var y = ScrollContainer.ScrollY;
                 var viewportHeight = ScrollContainer.Height;
                 var scrollableHeight = ScrollContainer.MaxScrollY;
 
                 double pageCount = (int)System.Math.Round(scrollableHeight / viewportHeight, System.MidpointRounding.AwayFromZero);
                 scrollableHeight = pageCount * viewportHeight;
 
-                double roundCount = (int)System.Math.Round(y / viewportHeight, System.MidpointRounding.AwayFromZero);
+                double currentPage = (int)System.Math.Round(ScrollContainer.ScrollY / viewportHeight, System.MidpointRounding.AwayFromZero);
 
                 var target = 0.0;
                 // Index 0 goes to the second page only if there are pages to scroll.
-                if (roundCount <= 0 && pageCount > 0) {
+                if (currentPage <= 0 && pageCount > 0) {
                     target = viewportHeight;
-                } else if (roundCount >= pageCount) {
+                } else if (currentPage >= pageCount) {
                     // At or past the last page, the target is clamped to the rounded scrollable
                     // height, for example 400.
                     target = scrollableHeight;
                 } else {
-                    target = viewportHeight * (roundCount+1);
+                    target = viewportHeight * (currentPage+1);
                 }
 
                 if (PageFlipperAnim == null) {
