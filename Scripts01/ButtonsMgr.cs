@@ -19,29 +19,29 @@ namespace Scripts01
         /// </summary>
         public override void OnSilverlightLoaded(SilverlightControl slControl, object args)
         {
-            var b0 = new Button()
+            var okButton = new Button()
             {
                 Plugin = base.Plugin,
                 Element = (UIElement)base.Plugin.Content.FindName("buttonOk"),
             };
-            b0.add_click(delegate(object e, Sys.EventArgs f)
+            okButton.add_click(delegate(object sender, Sys.EventArgs e)
             {
                 System.Script.Alert("Ok");
             });
             // Handlers are attached before Initialize, so a click arriving as soon as the button
             // is set up already reaches the alert.
-            b0.Initialize();
+            okButton.Initialize();
 
-            var b1 = new Button()
+            var cancelButton = new Button()
             {
                 Plugin = base.Plugin,
                 Element = (UIElement)base.Plugin.Content.FindName("buttonCancel"),
             };
-            b1.add_click(delegate(object e, Sys.EventArgs f)
+            cancelButton.add_click(delegate(object sender, Sys.EventArgs e)
             {
                 System.Script.Alert("Cancel");
             });
-            b1.Initialize();
+            cancelButton.Initialize();
         }
     }
 }

@@ -20,10 +20,9 @@ namespace Scripts02
             // The xaml templates are downloaded asynchronously from the server as a zip package.
 
             Downloader requestor = (Downloader)slControl.CreateObject("downloader");
-            DownloaderEvent resources = DownloaderEvent.Completed;
             // Everything in this handler depends on the downloaded templates, so no button or list
             // exists until the package has arrived.
-            requestor.AddEventListener(resources, new Sys.EventHandler(delegate(Object d, Sys.EventArgs e)
+            requestor.AddEventListener(DownloaderEvent.Completed, new Sys.EventHandler(delegate(Object sender, Sys.EventArgs e)
             {
 
                 string radioDownTemplate = requestor.GetResponseText("radioDown.xaml");
@@ -45,20 +44,17 @@ namespace Scripts02
                 // prefix must match the names in the page's xaml.
                 for (int i = 0; i < 5; i++)
                 {
-                    ToggleButton button1 = new ToggleButton();
-                    button1.Plugin = slControl;
-                    button1.Element = (UIElement)content.FindName("radio" + i.ToString());
-                    button1.MouseDownTemplate = radioDownTemplate;
-                    button1.MouseEnterTemplate = radioEnterTemplate;
-                    button1.MouseLeaveTemplate = radioLeaveTemplate;
-                    button1.MouseUpTemplate = radioUpTemplate;
-                    button1.Initialize();
+                    ToggleButton button = new ToggleButton();
+                    button.Plugin = slControl;
+                    button.Element = (UIElement)content.FindName("radio" + i.ToString());
+                    button.MouseDownTemplate = radioDownTemplate;
+                    button.MouseEnterTemplate = radioEnterTemplate;
+                    button.MouseLeaveTemplate = radioLeaveTemplate;
+                    button.MouseUpTemplate = radioUpTemplate;
+                    button.Initialize();
 
-                    ArrayList.Add(radioButtons, button1);
+                    ArrayList.Add(radioButtons, button);
                 }
-
-                // Set up the handler for when the selection event is triggered
-                Sys.EventHandler selectionRadioChanged = new Sys.EventHandler(OnRadioSelectionChanged);  
 
                 // Set up the radio button list
                 ToggleButtonList radioButtonList = new ToggleButtonList();
@@ -69,7 +65,7 @@ namespace Scripts02
                 radioButtonList.Items = radioButtons;
                 // The handler is attached before Initialize so that any selection change raised
                 // during initialization also reaches it.
-                radioButtonList.add_selectionChanged(selectionRadioChanged);
+                radioButtonList.add_selectionChanged(new Sys.EventHandler(OnRadioSelectionChanged));
                 radioButtonList.Initialize();
 
 
@@ -82,28 +78,25 @@ namespace Scripts02
                 // prefix is capitalized, and FindName matches the exact name.
                 for (int i = 0; i < 5; i++)
                 {
-                    ToggleButton button1 = new ToggleButton();
-                    button1.Plugin = slControl;
-                    button1.Element = (UIElement)content.FindName("Check" + i.ToString());
-                    button1.MouseDownTemplate = checkDownTemplate;
-                    button1.MouseEnterTemplate = checkEnterTemplate;
-                    button1.MouseLeaveTemplate = checkLeaveTemplate;
-                    button1.MouseUpTemplate = checkUpTemplate;
-                    button1.Initialize();
+                    ToggleButton button = new ToggleButton();
+                    button.Plugin = slControl;
+                    button.Element = (UIElement)content.FindName("Check" + i.ToString());
+                    button.MouseDownTemplate = checkDownTemplate;
+                    button.MouseEnterTemplate = checkEnterTemplate;
+                    button.MouseLeaveTemplate = checkLeaveTemplate;
+                    button.MouseUpTemplate = checkUpTemplate;
+                    button.Initialize();
 
-                    ArrayList.Add(checkButtons, button1);
+                    ArrayList.Add(checkButtons, button);
                 }
 
-                // Set up the handler for when the selection event is triggered
-                Sys.EventHandler selectionCheckChanged = new Sys.EventHandler(OnCheckSelectionChanged);
-                
                 // Set up the check button list
                 ToggleButtonList checkButtonList = new ToggleButtonList();
                 // With CheckboxButtonList, any number of the five buttons can be chosen together.
                 checkButtonList.Behavior = ToggleButtonListBehavior.CheckboxButtonList;
                 checkButtonList.Plugin = slControl;
                 checkButtonList.Items = checkButtons;
-                checkButtonList.add_selectionChanged(selectionCheckChanged);
+                checkButtonList.add_selectionChanged(new Sys.EventHandler(OnCheckSelectionChanged));
                 checkButtonList.Initialize();
 
             }));
@@ -116,17 +109,13 @@ namespace Scripts02
 
         private void OnRadioSelectionChanged(Object sender, Sys.EventArgs args)
         {
-            TextBlock txtBlock = (TextBlock)Plugin.Content.FindName("txtSelectedRadio");
             // The sender is the list that raised the event, so one helper can serve both groups.
-            ToggleButtonList buttonList = (ToggleButtonList)sender;
-            FillSelectionTxtBlock(txtBlock, buttonList);
+            FillSelectionTxtBlock((TextBlock)Plugin.Content.FindName("txtSelectedRadio"), (ToggleButtonList)sender);
         }
 
         private void OnCheckSelectionChanged(Object sender, Sys.EventArgs args)
         {
-            TextBlock txtBlock = (TextBlock)Plugin.Content.FindName("txtSelectedCheck");
-            ToggleButtonList buttonList = (ToggleButtonList)sender;
-            FillSelectionTxtBlock(txtBlock, buttonList);
+            FillSelectionTxtBlock((TextBlock)Plugin.Content.FindName("txtSelectedCheck"), (ToggleButtonList)sender);
         }
 
         /// <summary>

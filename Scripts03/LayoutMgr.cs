@@ -77,8 +77,8 @@ namespace Scripts03
             // All four templates are read once and shared by every button in both lists.
             string downTemplate = m_downloader.GetResponseText("AlignmentButtonDown.xaml");
             string upTemplate = m_downloader.GetResponseText("AlignmentButtonUp.xaml");
-            string inTemplate = m_downloader.GetResponseText("AlignmentButtonEnter.xaml");
-            string outTemplate = m_downloader.GetResponseText("AlignmentButtonLeave.xaml");
+            string enterTemplate = m_downloader.GetResponseText("AlignmentButtonEnter.xaml");
+            string leaveTemplate = m_downloader.GetResponseText("AlignmentButtonLeave.xaml");
 
             System.ArrayList items = m_horizontalList.Items;
             for(int i = 0; i < items.Length; ++i)
@@ -86,8 +86,8 @@ namespace Scripts03
                 // Every list item must be a ToggleButton, or the cast fails.
                 ToggleButton item = (ToggleButton)items[i];
                 item.MouseDownTemplate = downTemplate;
-                item.MouseEnterTemplate = inTemplate;
-                item.MouseLeaveTemplate = outTemplate;
+                item.MouseEnterTemplate = enterTemplate;
+                item.MouseLeaveTemplate = leaveTemplate;
                 item.MouseUpTemplate = upTemplate;
             }
 
@@ -96,8 +96,8 @@ namespace Scripts03
             {
                 ToggleButton item = (ToggleButton)items[i];
                 item.MouseDownTemplate = downTemplate;
-                item.MouseEnterTemplate = inTemplate;
-                item.MouseLeaveTemplate = outTemplate;
+                item.MouseEnterTemplate = enterTemplate;
+                item.MouseLeaveTemplate = leaveTemplate;
                 item.MouseUpTemplate = upTemplate;
             }
 
@@ -119,9 +119,8 @@ namespace Scripts03
         {
             System.Silverlight.Presentation.UIElementCollection tags =
                 ((System.Silverlight.Presentation.Canvas)m_tagCloud.Element).Children;
-            int num = tags.Count;
             // Every child of the tag cloud canvas must be a TextBlock, or the cast fails.
-            for (int i = 0; i < num; ++i)
+            for (int i = 0; i < tags.Count; ++i)
             {
                 System.Silverlight.Presentation.TextBlock tag =
                     (System.Silverlight.Presentation.TextBlock)tags.GetItem(i);

@@ -145,26 +145,26 @@ namespace Scripts04
                     bottomGrid.Element = (UIElement)content.FindName("bottomGrid");
                     bottomGrid.Initialize();
 
-                    Button vBtn = new Button();
-                    vBtn.Plugin = slControl;
-                    vBtn.Element = (UIElement)content.FindName("rightBar");
-                    vBtn.MouseDownTemplate = btnDownXaml;
-                    vBtn.MouseEnterTemplate = btnEnterXaml;
-                    vBtn.MouseLeaveTemplate = btnLeaveXaml;
-                    vBtn.MouseUpTemplate = btnUpXaml;
-                    vBtn.Initialize();
+                    Button rightBar = new Button();
+                    rightBar.Plugin = slControl;
+                    rightBar.Element = (UIElement)content.FindName("rightBar");
+                    rightBar.MouseDownTemplate = btnDownXaml;
+                    rightBar.MouseEnterTemplate = btnEnterXaml;
+                    rightBar.MouseLeaveTemplate = btnLeaveXaml;
+                    rightBar.MouseUpTemplate = btnUpXaml;
+                    rightBar.Initialize();
 
-                    Grid vBar = new Grid();
-                    vBar.Plugin = slControl;
-                    // Like bottomGridBar, this wraps the same element the vBtn button already
+                    Grid rightGridBar = new Grid();
+                    rightGridBar.Plugin = slControl;
+                    // Like bottomGridBar, this wraps the same element the rightBar button already
                     // uses.
-                    vBar.Element = (UIElement)content.FindName("rightBar");
-                    vBar.Initialize();
+                    rightGridBar.Element = (UIElement)content.FindName("rightBar");
+                    rightGridBar.Initialize();
 
-                    Grid vGrid = new Grid();
-                    vGrid.Plugin = slControl;
-                    vGrid.Element = (UIElement)content.FindName("rightGrid");
-                    vGrid.Initialize();
+                    Grid rightGrid = new Grid();
+                    rightGrid.Plugin = slControl;
+                    rightGrid.Element = (UIElement)content.FindName("rightGrid");
+                    rightGrid.Initialize();
 
                     // Create scrollbars.
                     HorizontalScrollBar horzScrollBar = new HorizontalScrollBar();
@@ -181,8 +181,8 @@ namespace Scripts04
                     // On the vertical bar, up is minus and down is plus.
                     vertScrollBar.MinusBtn = btnUp;
                     vertScrollBar.PlusBtn = btnDown;
-                    vertScrollBar.Bar = vBtn;
-                    vertScrollBar.BarContainer = vGrid;
+                    vertScrollBar.Bar = rightBar;
+                    vertScrollBar.BarContainer = rightGrid;
 
                     HorizontalPageFlipScroller pageFlipHorzScroller = new HorizontalPageFlipScroller();
                     // Page flipping uses its own buttons, separate from the single-step arrows

@@ -13,8 +13,8 @@ namespace SilverlightControlToolkit.SampleScripts
         Button m_myBtn1;
         Button m_myBtn2;
         ToggleButton m_toggle;
-        ToggleButtonList m_tbList;
-        ToggleButtonList m_tbList2;
+        ToggleButtonList m_radioList;
+        ToggleButtonList m_checkList;
 		TextBlock m_debugBox;
 
 		StackPanel m_stackPanel;
@@ -23,7 +23,7 @@ namespace SilverlightControlToolkit.SampleScripts
         AgBehavior bottom;
         AgBehavior left;
         AgBehavior right;
-        Grid gd;
+        Grid grid;
 
 		public SampleManager(DOMElement host)
             : base(host)
@@ -221,67 +221,67 @@ namespace SilverlightControlToolkit.SampleScripts
             Sys.Application.AddComponent(m_toggle);
 
 
-            ArrayList items = new ArrayList();
+            ArrayList radioItems = new ArrayList();
             // Builds four radio items with element names "Radio0" to "Radio3". The loop count must
             // match the XAML.
             for (int i = 0; i < 4; ++i)
             {
-                ToggleButton tg = new ToggleButton();
-                tg.Plugin = Plugin;
-                tg.ElementName = "Radio" + i.ToString();
-                tg.MouseEnterTemplate = blueSel;
-                tg.MouseLeaveTemplate = grayUnSel;
-                tg.MouseDownTemplate = ellipseSelOpEnter;
-                tg.MouseUpTemplate = ellipseSelOpLeave;
-                tg.Initialize();
-                Sys.Application.AddComponent(tg);
+                ToggleButton item = new ToggleButton();
+                item.Plugin = Plugin;
+                item.ElementName = "Radio" + i.ToString();
+                item.MouseEnterTemplate = blueSel;
+                item.MouseLeaveTemplate = grayUnSel;
+                item.MouseDownTemplate = ellipseSelOpEnter;
+                item.MouseUpTemplate = ellipseSelOpLeave;
+                item.Initialize();
+                Sys.Application.AddComponent(item);
 
-                ArrayList.Add(items, tg);
+                ArrayList.Add(radioItems, item);
             }
-            m_tbList = new ToggleButtonList();
-            m_tbList.Plugin = Plugin;
-            m_tbList.Items = items;
+            m_radioList = new ToggleButtonList();
+            m_radioList.Plugin = Plugin;
+            m_radioList.Items = radioItems;
             // Radio behavior is set on the list, not on each toggle. The same toggle type serves
             // for both radio and check groups.
-            m_tbList.Behavior = ToggleButtonListBehavior.RadioButtonList;
-            m_tbList.ID = "ToggleButtonList0";
+            m_radioList.Behavior = ToggleButtonListBehavior.RadioButtonList;
+            m_radioList.ID = "ToggleButtonList0";
 
 
-           m_tbList.Initialize();
+           m_radioList.Initialize();
            // The handler is attached after Initialize, so a selection change raised during
            // Initialize would not reach onSelectionChanged.
-           m_tbList.add_selectionChanged(new Sys.EventHandler(onSelectionChanged));
-            Sys.Application.AddComponent(m_tbList);
+           m_radioList.add_selectionChanged(new Sys.EventHandler(onSelectionChanged));
+            Sys.Application.AddComponent(m_radioList);
 
 
-            ArrayList items2 = new ArrayList();
+            ArrayList checkItems = new ArrayList();
             // Builds four check items with element names "Check0" to "Check3".
             for (int i = 0; i < 4; ++i)
             {
-                ToggleButton tg = new ToggleButton();
-                tg.Plugin = Plugin;
-                tg.ElementName = "Check" + i.ToString();
-                tg.MouseEnterTemplate = toggleButtonSelEnterTemplate;
-                tg.MouseLeaveTemplate = toggleButtonUnSelLeaveTemplate;
-                tg.MouseDownTemplate = pathSelOpEnter;
-                tg.MouseUpTemplate = pathSelOpLeave;
-                tg.Initialize();
-                Sys.Application.AddComponent(tg);
+                ToggleButton item = new ToggleButton();
+                item.Plugin = Plugin;
+                item.ElementName = "Check" + i.ToString();
+                item.MouseEnterTemplate = toggleButtonSelEnterTemplate;
+                item.MouseLeaveTemplate = toggleButtonUnSelLeaveTemplate;
+                item.MouseDownTemplate = pathSelOpEnter;
+                item.MouseUpTemplate = pathSelOpLeave;
+                item.Initialize();
+                Sys.Application.AddComponent(item);
 
-                ArrayList.Add(items2, tg);
+                ArrayList.Add(checkItems, item);
             }
-            m_tbList2 = new ToggleButtonList();
-            m_tbList2.Plugin = Plugin;
-            m_tbList2.Items = items2;
+            m_checkList = new ToggleButtonList();
+            m_checkList.Plugin = Plugin;
+            m_checkList.Items = checkItems;
             // Check behavior lets several items be selected at once, so the debug text can list
             // more than one ID.
-            m_tbList2.Behavior = ToggleButtonListBehavior.CheckboxButtonList;
-            m_tbList2.ID = "ToggleButtonList1";
+            m_checkList.Behavior = ToggleButtonListBehavior.CheckboxButtonList;
+            m_checkList.ID = "ToggleButtonList1";
 
 
-            m_tbList2.Initialize();
-            m_tbList2.add_selectionChanged(new Sys.EventHandler(onSelectionChanged));
-            Sys.Application.AddComponent(m_tbList2);
+            m_checkList.Initialize();
+            m_checkList.add_selectionChanged(new Sys.EventHandler(onSelectionChanged));
+            Sys.Application.AddComponent(m_checkList);
 
             m_stackPanel = new StackPanel();
 
@@ -350,11 +350,11 @@ namespace SilverlightControlToolkit.SampleScripts
                 Sys.Application.AddComponent(right);
 
                  // The grid is created after its child panels have their alignment values set.
-                 gd = new Grid();
-                gd.Plugin = Plugin;
-                gd.ElementName = "GridSample";
-                gd.Initialize();
-                Sys.Application.AddComponent(gd);	
+                 grid = new Grid();
+                grid.Plugin = Plugin;
+                grid.ElementName = "GridSample";
+                grid.Initialize();
+                Sys.Application.AddComponent(grid);	
         }
 
         /// <summary>
@@ -397,7 +397,7 @@ namespace SilverlightControlToolkit.SampleScripts
             // Layout is suspended so the grid does not re-lay out after each of the thirty
             // property changes below. It is resumed once, after all five panels hold their new
             // values.
-            gd.SuspendLayout();
+            grid.SuspendLayout();
             center.SetNamedValue(Grid.HorizontalAlignment, HorizontalAlignment.Stretch);
             center.SetNamedValue(Grid.VerticalAlignment, VerticalAlignment.Stretch);
             // All four margins are written for every panel, not only the one its slot needs. A
@@ -442,7 +442,7 @@ namespace SilverlightControlToolkit.SampleScripts
                 right.SetNamedValue(Grid.MarginTop, 0);
                 right.SetNamedValue(Grid.MarginLeft, 0);
         
-            gd.ResumeLayout();
+            grid.ResumeLayout();
 
 		}
 

@@ -63,12 +63,12 @@ namespace SilverlightControlToolkit.SampleScripts
 
 	        // Content, Plugin and Scroller are all assigned before Initialize, so the container
 	        // sees its full setup when it starts.
-	        var scrollTestContent = new ScrollContainer();
-	        scrollTestContent.ElementName = "Container";
-            scrollTestContent.Content = content;
-            scrollTestContent.Plugin = Plugin;
-	        scrollTestContent.Scroller = bothScroller;
-            scrollTestContent.Initialize();
+	        var container = new ScrollContainer();
+	        container.ElementName = "Container";
+            container.Content = content;
+            container.Plugin = Plugin;
+	        container.Scroller = bothScroller;
+            container.Initialize();
 		}
 
     }
